@@ -1,0 +1,21 @@
+using Livet.Commands;
+
+using MileRa.ViewModels.Setup;
+using MileRa.Apis;
+using MileRa.Apis.ApiValues;
+using MileRa.Utility;
+
+namespace MileRa.ViewModels.ClassicSetup
+{
+    /// <summary>
+    /// PPPoE connection page. Behaviour comes from the base class.
+    /// </summary>
+    public class WanPPPoEViewModel : WanPPPoEViewModelBase
+    {
+        public WanPPPoEViewModel(Context context)
+            : base(context)
+        {
+            this.resource = R.get(this);
+        }
+    }
+}
