@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using MileRa.Utility;
-using ManagedWifi;
 
 //-----------------------------------
 //-----------------------------------

@@ -64,7 +64,8 @@ namespace MileRa.Apis
             ROUTER,
             AP,
             CONVERTER, //子機モード
-            REPEATER //中継器
+            REPEATER, //中継器
+            Light //ライト版
         }
 
         public static class ModeHelper {
@@ -157,7 +158,8 @@ namespace MileRa.Apis
             WPA2_AES,
             WPA_TKIP,
             MIXED, //WPA/WPA2 Mixed
-            WEP
+            WEP,
+            NoValue //未選択
         }
 
         public static class EncryptionTypeHelper {
@@ -196,7 +198,8 @@ namespace MileRa.Apis
         
         public enum Band {
             Frequency_2G,
-            Frequency_5G
+            Frequency_5G,
+            Missing //不明
         }
 
         public static class BandHelper {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MileRa.Apis;
-using ApiResponse;
 namespace MileRa.Apis
 {
     public interface IApiService

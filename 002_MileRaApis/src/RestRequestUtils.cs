@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using RestSharp;
 using MileRa.Utility;
-using ManagedWifi;
 
 
 namespace MileRa.Apis
@@ -171,7 +170,7 @@ namespace MileRa.Apis
                 return;
             }
             req.add(a.mode);
-            if (a.mode == ApiValues.Mode.CLIENT)
+            if (a.mode == ApiValues.Mode.ROUTER)
             {
                 req.add(a.type);
                 switch (a.type)

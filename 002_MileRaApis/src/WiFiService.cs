@@ -7,7 +7,8 @@ using System.Security;
 using MileRa.Utility;
 using System.Net;
 using System.Net.Sockets;
-using RestSharp.Deserializers;
+using System.Configuration;
+using RestSharp.Serialization.Json;
 using RestSharp;
 namespace MileRa.Apis
 {
@@ -21,7 +22,8 @@ namespace MileRa.Apis
         byte[] searchPacket;
         public WiFiService()
         {
-            this.mcastAddress = IPAddress.Parse(MCAST_IP);
+            // 検索の送り先は設定 RouterSearchAddress (既定はマルチキャストアドレス)
+            this.mcastAddress = IPAddress.Parse(ConfigurationManager.AppSettings["RouterSearchAddress"] ?? MCAST_IP);
             this.searchPacket = Encoding.ASCII.GetBytes(SEARCH_BODY);
         }
 
@@ -102,6 +104,8 @@ namespace MileRa.Apis
         }
         private List<IPAddress> GetLocalIPs()
         {
+            // 送り先がこの端末 (127.x.y.z) なら 127.0.0.1 から送る
+            if (IPAddress.IsLoopback(this.mcastAddress)) return new List<IPAddress> { IPAddress.Loopback };
             string strHostName = Dns.GetHostName();
             IPAddress[] addr = Dns.GetHostAddresses(strHostName);
             return addr.Where(a => a.AddressFamily == AddressFamily.InterNetwork && a.ToString() != "127.0.0.1").ToList();
@@ -112,7 +116,7 @@ namespace MileRa.Apis
             var s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             s.Bind(new IPEndPoint(ip, MCAST_PORT));
             MulticastOption mcastOption = new MulticastOption(this.mcastAddress, ip);
-            s.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, mcastOption);
+            if (!IPAddress.IsLoopback(this.mcastAddress)) s.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, mcastOption);
             s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, 1000);
             return s;
         }

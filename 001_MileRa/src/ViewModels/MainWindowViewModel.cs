@@ -1,12 +1,7 @@
 using System;
 using Livet;
-using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
-using MileRa.Models;
 using System.Windows;
 using System.Windows.Controls;
-using MileRa.Apis.ApiValues;
 using MileRa.Utility;
 
 namespace MileRa.ViewModels {

@@ -1,7 +1,5 @@
-using MileRa.Controls.Entity;
 
 
-using Livet;
 
 namespace MileRa.ViewModels
 {

@@ -1,5 +1,4 @@
 using MileRa.Utility;
-using MileRa.Controls.Entity;
 
 namespace MileRa.ViewModels
 {

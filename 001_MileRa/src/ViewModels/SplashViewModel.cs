@@ -3,7 +3,6 @@ using System.Reflection;
 
 using MileRa.Utility;
 using MileRa.Apis;
-using MileRa.ViewModels.Classic;
 
 namespace MileRa.ViewModels
 {

@@ -1,8 +1,6 @@
 using Livet;
 using System;
-using Livet.Messaging;
 using Livet.Commands;
-using Livet.Messaging.Windows;
 using MileRa.Apis;
 using System.Windows.Threading;
 using System.ComponentModel;

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using MileRa.ViewModels.Validation;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
-using Livet;
-using Livet.EventListeners;
-using Livet.Messaging.Windows;
 using Livet.Commands;
 using MileRa.ViewModels.Setup;
 
@@ -78,7 +75,7 @@ namespace MileRa.ViewModels.ClassicSetup
             var r = resource;
             var temp = context.session.temp;
 
-            if( mode == ApiValues.Mode.ACCESS_POINT )
+            if( mode == ApiValues.Mode.AP )
             {
                 r.Footer.PrevPage = PageType.Classic_SelectRouterMode;
             }
@@ -284,7 +281,7 @@ namespace MileRa.ViewModels.ClassicSetup
         {
             Main2gSSID = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 24, 32);
             Main2gPass = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 20, 26);
-            Main2gType = EncryptionTypeHelper.name(ApiValues.EncryptionType.WPAWPA2);
+            Main2gType = EncryptionTypeHelper.name(ApiValues.EncryptionType.MIXED);
 
             if (Available5g == false)
             {
@@ -297,7 +294,7 @@ namespace MileRa.ViewModels.ClassicSetup
 
             Main5gSSID = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 24, 32);
             Main5gPass = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 20, 26);
-            Main5gType = EncryptionTypeHelper.name(ApiValues.EncryptionType.WPAWPA2);
+            Main5gType = EncryptionTypeHelper.name(ApiValues.EncryptionType.MIXED);
 
         }
 

@@ -1,8 +1,6 @@
-using Livet.Commands;
 
 using MileRa.ViewModels.Validation;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using MileRa.Views;
 using MileRa.ViewModels.Setup;

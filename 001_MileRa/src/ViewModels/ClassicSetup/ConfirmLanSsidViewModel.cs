@@ -1,7 +1,6 @@
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
-using MileRa.ViewModels.Shared;
 using System;
 using System.Runtime;
 using System.Windows.Controls;
@@ -31,15 +30,15 @@ namespace MileRa.ViewModels.ClassicSetup {
         string error = "";
 
         /// <summary>
-        /// Only the AP and KaME modes fill the display. Other modes leave RouterMode, SSID and
-        /// Account null.
+        /// Only the CONVERTER and REPEATER modes fill the display. Other modes leave RouterMode, SSID
+        /// and Account null.
         /// </summary>
         public void Initialize() {
             if(temp == null) {
                 return;
             }
             mode = (Apis.ApiValues.Mode)temp.mode;
-            if((mode != Mode.AP) && (mode != Mode.KaME)) {
+            if((mode != Mode.CONVERTER) && (mode != Mode.REPEATER)) {
                 return;
             }
             SetRouterMode();

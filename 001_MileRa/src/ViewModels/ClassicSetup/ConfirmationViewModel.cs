@@ -1,6 +1,3 @@
-using Livet.Commands;
-using MileRa.Apis.ApiValues;
-using MileRa.Views.Setup;
 using MileRa.Apis;
 using MileRa.Utility;
 using MileRa.ViewModels.Setup;

@@ -1,7 +1,4 @@
-using Livet;
-using Livet.Commands;
 
-using MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using MileRa.ViewModels.Setup;
 

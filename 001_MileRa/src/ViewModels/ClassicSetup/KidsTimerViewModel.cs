@@ -1,6 +1,5 @@
 using MileRa.Utility;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
 using MileRa.ViewModels.Setup;
 
 namespace MileRa.ViewModels.ClassicSetup

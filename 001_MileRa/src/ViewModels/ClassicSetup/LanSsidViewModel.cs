@@ -1,16 +1,12 @@
 using System.Linq;
-using Livet.Commands;
 using System.Windows;
 using System.Windows.Threading;
 using Livet;
 
-using MileRa.Apis.Service;
 using MileRa.Utility;
 using MileRa.ViewModels.Validation;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Views;
-using MileRa.Commands;
-using MileRa.Models;
 
 namespace MileRa.ViewModels.ClassicSetup
 {
@@ -59,7 +55,7 @@ namespace MileRa.ViewModels.ClassicSetup
 			{
 				this.SSID = "";
 				this.Band = BandHelper.name(MileRa.Apis.ApiValues.Band.Missing);
-				this.EncType = EncryptionTypeHelper.name(EncryptionType.WPA_WPA2_MIX2);
+				this.EncType = EncryptionTypeHelper.name(EncryptionType.MIXED);
 				this.IsOtherSSID = "True";
 			}
 			else
@@ -159,7 +155,7 @@ namespace MileRa.ViewModels.ClassicSetup
                 // _EncType is already updated here, so clearing Password below re-runs checkPass
                 // against the new type and replaces this error.
                 this.checkPass(Password, value, "Password");
-				if (EncryptionTypeHelper.parse(value) == EncryptionType.NoSecurity)
+				if (EncryptionTypeHelper.parse(value) == EncryptionType.None)
 				{
 					Password = "";
 					this.PassEnable = "False";

@@ -1,7 +1,5 @@
-using Livet;
-using Livet.Commands;
 
-using MileRa.Apis.ApiValues;
+using MileRa.Apis;
 using MileRa.Utility;
 using MileRa.ViewModels.Setup;
 

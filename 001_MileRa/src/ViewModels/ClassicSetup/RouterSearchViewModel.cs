@@ -1,10 +1,6 @@
-using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 
 using MileRa.ViewModels.Validation;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
 using MileRa.ViewModels.Setup;
 using MileRa.Utility;
 using MileRa.Views;

@@ -1,5 +1,5 @@
 using Livet.Commands;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using System;
 using System.Collections.Generic;

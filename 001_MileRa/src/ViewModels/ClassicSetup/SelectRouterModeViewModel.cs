@@ -1,9 +1,7 @@
 using System;
-using Livet;
 using Livet.Commands;
 
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using MileRa.ViewModels.Setup;
 using MileRa.Views;
@@ -74,7 +72,7 @@ namespace MileRa.ViewModels.ClassicSetup
                 case ApiValues.Mode.ROUTER:
                     RouterModeIsEnabled = true;
                     break;
-                case ApiValues.Mode.ACCESS_POINT:
+                case ApiValues.Mode.AP:
                     ApModeIsEnabled = true;
                     break;
                 case ApiValues.Mode.CONVERTER:
@@ -207,7 +205,7 @@ namespace MileRa.ViewModels.ClassicSetup
 
         public void SetApMode()
         {
-            ChangeMode(ApiValues.Mode.ACCESS_POINT);
+            ChangeMode(ApiValues.Mode.AP);
             Do(() => {}, this.OpenRouterInfoProgressDialog);
             Do(this.CheckLogin, this.CheckLoginFinish);
         }
@@ -335,7 +333,7 @@ namespace MileRa.ViewModels.ClassicSetup
                             Do(()=>{}, this.OpenRouterInfoProgressDialog);
                             Do(this.GetWanInfo, this.DoNext);
                             break;
-                        case ApiValues.Mode.ACCESS_POINT:
+                        case ApiValues.Mode.AP:
                             Do(()=>{}, this.OpenRouterInfoProgressDialog);
                             Do(this.GetWanInfo, this.DoNext);
                             break;
@@ -444,7 +442,7 @@ namespace MileRa.ViewModels.ClassicSetup
                 }
 
                 break;
-            case ApiValues.Mode.ACCESS_POINT:
+            case ApiValues.Mode.AP:
                 this.resource.Footer.NextPage = PageType.Classic_AccessPoint;
                 break;
             case ApiValues.Mode.CONVERTER:

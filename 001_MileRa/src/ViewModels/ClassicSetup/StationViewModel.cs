@@ -1,5 +1,3 @@
-using Livet;
-using Livet.Commands;
 
 using MileRa.Utility;
 using MileRa.ViewModels.Setup;

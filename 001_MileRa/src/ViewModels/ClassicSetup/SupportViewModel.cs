@@ -1,4 +1,3 @@
-using Livet.Commands;
 using MileRa.ViewModels.Setup;
 
 using MileRa.Utility;

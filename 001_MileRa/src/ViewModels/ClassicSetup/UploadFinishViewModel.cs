@@ -1,4 +1,3 @@
-using Livet.Commands;
 
 using MileRa.Utility;
 using MileRa.ViewModels.Setup;

@@ -1,8 +1,5 @@
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
 using MileRa.Utility;
-using Livet.EventListeners;
-using Livet.Messaging.Windows;
 using MileRa.ViewModels.Setup;
 
 namespace MileRa.ViewModels.ClassicSetup

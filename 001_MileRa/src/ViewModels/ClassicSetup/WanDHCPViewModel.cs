@@ -1,6 +1,4 @@
-using Livet.Commands;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using MileRa.ViewModels.Setup;
 

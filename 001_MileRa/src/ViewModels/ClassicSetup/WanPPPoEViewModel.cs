@@ -1,8 +1,6 @@
-using Livet.Commands;
 
 using MileRa.ViewModels.Setup;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
 using MileRa.Utility;
 
 namespace MileRa.ViewModels.ClassicSetup

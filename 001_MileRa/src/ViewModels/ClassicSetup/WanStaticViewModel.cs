@@ -2,15 +2,8 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Windows;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
-using Livet;
-using Livet.Commands;
-using Livet.EventListeners;
-using Livet.Messaging;
-using Livet.Messaging.IO;
-using Livet.Messaging.Windows;
-using MileRa.Models;
 using MileRa.ViewModels;
 
 namespace MileRa.ViewModels.ClassicSetup {
@@ -52,7 +45,7 @@ namespace MileRa.ViewModels.ClassicSetup {
             string msg = "";
             // The fixed-IP sentence is added only when the detected line type is Static. The input
             // instructions are always shown.
-            if (router.detail.type == WanType.Static) {
+            if (router.detail.type == WanType.STATIC) {
                 msg = "お使いの回線は固定IP回線です。\n";
             }
             Msg = msg+"ご契約のプロバイダ様から提供されているIPアドレス情報を入力し『次へ』をクリックしてください。\nもし違う回線である場合は、配線が間違っている可能性があります。\n『戻る』をクリックしてもう一度やり直してください。";
@@ -259,8 +252,8 @@ namespace MileRa.ViewModels.ClassicSetup {
 
         private void SaveWanStatic(RouterDetail routerDetail) {
             // Saving always sets router mode and a Static WAN type, whatever type was detected.
-            routerDetail.mode = Mode.Router;
-            routerDetail.type = WanType.Static;
+            routerDetail.mode = Mode.ROUTER;
+            routerDetail.type = WanType.STATIC;
             // An empty field is stored as a null address.
             routerDetail.inf = new WanNetwork() {
                 ip = StringUtil.IsNotEmpty(Ip) ? Ip.ToIPAddress() : null,

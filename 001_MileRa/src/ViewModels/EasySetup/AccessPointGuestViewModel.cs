@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Livet;
-using MileRa.Apis.ApiValues;
-using MileRa.Model;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using MileRa.ViewModels.Setup;
 

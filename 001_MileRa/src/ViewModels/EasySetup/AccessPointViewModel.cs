@@ -1,11 +1,5 @@
 using System.Windows;
-using Livet;
-using Livet.Commands;
-using Livet.EventListeners;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
-using MileRa.Apis.ApiValues;
-using MileRa.Models;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using MileRa.ViewModels;
 
@@ -111,7 +105,7 @@ namespace MileRa.ViewModels.EasySetup {
 
             this.Main2gSSID = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 24, 32);
             this.Main2gPass = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 20, 26);
-            this.Main2gType = EncryptionTypeHelper.name(EncryptionType.WPA2);
+            this.Main2gType = EncryptionTypeHelper.name(EncryptionType.WPA2_AES);
             if (Available5g == false) {
                 return;
             }
@@ -123,7 +117,7 @@ namespace MileRa.ViewModels.EasySetup {
             }
             this.Main5gSSID = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 24, 32);
             this.Main5gPass = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 20, 26);
-            this.Main5gType = EncryptionTypeHelper.name(EncryptionType.WPA2);
+            this.Main5gType = EncryptionTypeHelper.name(EncryptionType.WPA2_AES);
         }
         #endregion
 

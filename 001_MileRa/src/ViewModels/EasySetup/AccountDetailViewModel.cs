@@ -1,5 +1,3 @@
-using Livet;
-using MileRa.Model;
 
 namespace MileRa.ViewModels.EasySetup
 {

@@ -1,13 +1,7 @@
 using System.Windows;
-using Livet;
-using Livet.Commands;
-using Livet.EventListeners;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
-using MileRa.Models;
 using MileRa.ViewModels;
 
 namespace MileRa.ViewModels.EasySetup {

@@ -1,10 +1,3 @@
-using MileRa.Apis.ApiValues;
-using Livet;
-using Livet.Commands;
-using Livet.EventListeners;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
-using MileRa.Models;
 using MileRa.Utility;
 using MileRa.ViewModels;
 

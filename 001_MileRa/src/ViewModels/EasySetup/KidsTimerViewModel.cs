@@ -1,12 +1,5 @@
-using MileRa.Apis.ApiValues;
 using MileRa.ViewModels;
 using MileRa.Utility;
-using MileRa.Models;
-using Livet;
-using Livet.Commands;
-using Livet.EventListeners;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 using System.Windows;
 
 namespace MileRa.ViewModels.EasySetup {

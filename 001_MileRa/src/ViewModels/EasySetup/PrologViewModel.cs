@@ -1,5 +1,5 @@
 using MileRa.Utility;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.ViewModels.Setup;
 
 using System.Windows;

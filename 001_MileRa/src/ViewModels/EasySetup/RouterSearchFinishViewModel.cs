@@ -1,12 +1,6 @@
 using System;
-using Livet;
-using Livet.Commands;
-using Livet.EventListeners;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
-using MileRa.Models;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using MileRa.ViewModels;
 using MileRa.ViewModels.KidsTimer2;
@@ -141,13 +135,13 @@ namespace MileRa.ViewModels.EasySetup {
 
             // An unknown WAN type leaves the footer's next page unchanged.
             switch (router.detail.type) {
-                case WanType.PPPoE:
+                case WanType.PPPOE:
                     resource.Footer.NextPage = PageType.Easy_WanPPPoE;
                     break;
                 case WanType.DHCP:
                     resource.Footer.NextPage = PageType.Easy_WanDHCP;
                     break;
-                case WanType.Static:
+                case WanType.STATIC:
                     resource.Footer.NextPage = PageType.Easy_WanStatic;
                     break;
                 default:

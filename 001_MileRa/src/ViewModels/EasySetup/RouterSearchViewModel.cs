@@ -1,11 +1,4 @@
 using MileRa.Utility;
-using MileRa.Apis.ApiValues;
-using Livet;
-using Livet.Commands;
-using Livet.EventListeners;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
-using MileRa.Models;
 using MileRa.ViewModels;
 
 namespace MileRa.ViewModels.EasySetup {

@@ -1,9 +1,3 @@
-using Livet;
-using Livet.Commands;
-using Livet.EventListeners;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
-using MileRa.Models;
 using MileRa.ViewModels;
 
 namespace MileRa.ViewModels.EasySetup {

@@ -1,4 +1,3 @@
-using MileRa.Models.Base;
 using MileRa.Utility;
 
 namespace MileRa.ViewModels.EasySetup

@@ -1,6 +1,4 @@
-using Livet;
-using MileRa.Apis.ApiValues;
-using MileRa.Model;
+using static MileRa.Apis.ApiValues;
 
 namespace MileRa.ViewModels.EasySetup
 {
@@ -36,11 +34,11 @@ namespace MileRa.ViewModels.EasySetup
 			RouterDetail temp = context.session.temp;
 			switch (temp.type)
 			{
-				case WanType.Pppoe:
+				case WanType.PPPOE:
 				r.Footer.PrevPage = PageType.Easy_WanPPPoE;
 				break;
 
-				case WanType.Dhcp:
+				case WanType.DHCP:
 				r.Footer.PrevPage = PageType.Easy_WanDHCP;
 				break;
 

@@ -1,5 +1,4 @@
 using MileRa.Utility;
-using MileRa.Models;
 using MileRa.ViewModels;
 
 namespace MileRa.ViewModels.EasySetup {

@@ -1,12 +1,5 @@
 using System.Windows;
-using MileRa.Apis.ApiValues;
 using MileRa.Utility;
-using Livet;
-using Livet.Commands;
-using Livet.EventListeners;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
-using MileRa.Models;
 using MileRa.ViewModels;
 
 namespace MileRa.ViewModels.EasySetup {

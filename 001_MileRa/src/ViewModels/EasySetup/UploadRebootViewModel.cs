@@ -1,13 +1,6 @@
 using System.Timers;
-using Livet;
-using Livet.Command;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
-using MileRa.Apis.RestApis;
-using MileRa.Model;
 using MileRa.Utility;
 using MileRa.ViewModels.Setup;
 

@@ -1,5 +1,3 @@
-using Livet;
-using MileRa.Model;
 using MileRa.Utility;
 using MileRa.ViewModels.Setup;
 

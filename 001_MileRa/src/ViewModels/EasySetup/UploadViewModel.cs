@@ -1,12 +1,5 @@
 using System.Windows;
-using Livet;
-using Livet.Commands;
-using Livet.EventListeners;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
-using MileRa.Models;
 using MileRa.Utility;
 using MileRa.ViewModels;
 

@@ -1,12 +1,5 @@
 using System.Windows;
-using MileRa.Apis.ApiValues;
-using Livet;
-using Livet.Commands;
-using Livet.EventListeners;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 using MileRa.ViewModels;
-using MileRa.Models;
 
 
 namespace MileRa.ViewModels.EasySetup {

@@ -1,12 +1,5 @@
-using Livet;
-using Livet.Commands;
-using Livet.EventListeners;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 using MileRa.ViewModels;
 using MileRa.Utility;
-using MileRa.Apis.ApiValues;
-using MileRa.Models;
 
 
 namespace MileRa.ViewModels.KidsTimer2 {

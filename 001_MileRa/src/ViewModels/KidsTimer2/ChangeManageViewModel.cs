@@ -1,15 +1,12 @@
 using MileRa.Apis;
 using MileRa.Utility;
-using MileRa.Controls.Entity;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 
 using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using Livet;
 using Livet.Commands;
-using Livet.Messaging;
 
 namespace MileRa.ViewModels.KidsTimer2 {
     /// <summary>

@@ -1,11 +1,5 @@
-using Livet;
-using Livet.Commands;
-using Livet.EventListeners;
-using Livet.Messaging;
 using MileRa.Utility;
-using MileRa.Apis.ApiValues;
-using Livet.Messaging.Windows;
-using MileRa.Models;
+using static MileRa.Apis.ApiValues;
 using MileRa.ViewModels;
 using MileRa.ViewModels.ClassicSetup;
 

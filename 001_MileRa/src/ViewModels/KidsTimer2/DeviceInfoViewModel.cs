@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Livet;
-using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 using MileRa;
 using MileRa.Utility;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using System.Net.NetworkInformation;
 
 namespace MileRa.ViewModels.KidsTimer2

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using Livet.Commands;
 using MileRa.ViewModels.Validation;
@@ -49,7 +49,7 @@ namespace MileRa.ViewModels.KidsTimer2
         public DeviceListViewModel(Context context)
         {
             this.context = context;
-            resource = R.Get(this);
+            resource = R.get(this);
 
             router = context.router;
 
@@ -114,7 +114,7 @@ namespace MileRa.ViewModels.KidsTimer2
             {
                 // If the fetch throws, allDevices and the group lists keep their previous
                 // contents.
-                allDevices = service.getDeviceList();
+                allDevices = service.getDeviceList(null);
                 ClassifyDevices();
             }
             catch (WiFiCannnotUse a)
@@ -302,9 +302,9 @@ namespace MileRa.ViewModels.KidsTimer2
                 hidden = "Visible";
                 if (a.status == null) return;
                 Wifi = setWiFiImage(a.status.connected);
-                Type = a.type != null ? a.type.getDeviceTypeForDisplay() : "";
+                Type = a.type != null ? FormatForDisplay.getDeviceTypeForDisplay(a.type) : "";
                 Name = a.name != null ? a.name : "";
-                Time = a.status.remaining.getRemainingTime(pageType);
+                Time = FormatForDisplay.getRemainingTime(a.status.remaining, pageType);
                 Mac = a.id != null ? a.id : "";
             }
         }

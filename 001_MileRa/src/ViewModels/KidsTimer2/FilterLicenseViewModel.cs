@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Livet;
 using System.Windows;
 using MileRa.Utility;
 using MileRa.ViewModels.Setup;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.ViewModels.Validation;
 
 namespace MileRa.ViewModels.KidsTimer2

@@ -1,5 +1,5 @@
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using Livet.Commands;
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ namespace MileRa.ViewModels.KidsTimer2
         public FilterViewModel(Context context, List<Filter> filterlist)
         {
             this.context = context;
-            resource = R.Get(this);
+            resource = R.get(this);
 
             router = context.router;
             this.filterlist = filterlist;

@@ -1,6 +1,4 @@
 using MileRa.Utility;
-using MileRa.Apis.ApiValues;
-using MileRa.Controls.Entity;
 
 using System;
 using System.Linq;

@@ -1,5 +1,5 @@
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using Livet.Commands;
 using System;
@@ -29,7 +29,7 @@ namespace MileRa.ViewModels.KidsTimer2
         public HistoryViewModel(Context context)
         {
             this.context = context;
-            resource = R.Get(this);
+            resource = R.get(this);
 
             router = context.router;
 

@@ -1,5 +1,5 @@
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using MileRa.ViewModels.Validation;
 using System;
@@ -24,7 +24,7 @@ namespace MileRa.ViewModels.KidsTimer2
         public LoginViewModel(Context context)
         {
             this.context = context;
-            resource = R.Get(this);
+            resource = R.get(this);
             // The session's router is used when there is a session.
             router = context.session != null ? context.session.router : context.router;
 

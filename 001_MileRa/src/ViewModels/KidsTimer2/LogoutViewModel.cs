@@ -1,15 +1,7 @@
 using System;
-using Livet;
-using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.IO;
-using Livet.EventListeners;
-using Livet.Messaging.Windows;
 using MileRa.Apis;
-using MileRa.Utility.Apis;
 using MileRa.Utility;
-using MileRa.Utility.Server;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 
 namespace MileRa.ViewModels.KidsTimer2
 {

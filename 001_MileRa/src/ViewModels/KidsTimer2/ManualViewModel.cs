@@ -1,11 +1,5 @@
 using System;
-using Livet;
-using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
-using MileRa.Models;
 using MileRa.ViewModels.Validation;
-using MileRa.Apis.ApiValues;
 using MileRa.Apis;
 using MileRa.Utility;
 using System.Windows;

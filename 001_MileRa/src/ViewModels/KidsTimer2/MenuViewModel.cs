@@ -1,12 +1,6 @@
-using Livet;
 using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.IO;
-using Livet.EventListeners;
-using Livet.Messaging.Windows;
-using MileRa.Utility.Apis;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using System.Diagnostics;
 
 namespace MileRa.ViewModels.KidsTimer2

@@ -1,11 +1,6 @@
 using System.Collections.Generic;
-using Livet;
 using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
-using MileRa.Models;
 using MileRa.ViewModels.Validation;
-using MileRa.Apis.ApiValues;
 using MileRa.Apis;
 using MileRa.Utility;
 using System.Windows;

@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Livet;
-using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
-using MileRa.Models;
 using MileRa.ViewModels.Validation;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Apis;
 using MileRa.Utility;
 using System.Windows;
@@ -28,7 +23,7 @@ namespace MileRa.ViewModels.KidsTimer2 {
 		public SetupViewModel(Context context) {
 			this.context = context;
 			router = context.router;
-			resource = Utility.R.get(this);
+			resource = R.get(this);
 			Initialize();
 		}
 		public void Initialize() {

@@ -3,13 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Livet;
-using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 using MileRa.Utility;
 using MileRa.ViewModels.Validation;
-using MileRa.Models;
 
 namespace MileRa.ViewModels.KidsTimer2
 {

@@ -1,11 +1,6 @@
 using System;
-using Livet;
-using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
-using MileRa.Models;
 using MileRa.ViewModels.Validation;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Apis;
 using MileRa.Utility;
 using System.Windows;
@@ -135,10 +130,10 @@ namespace MileRa.ViewModels.KidsTimer2 {
 			} else {
 				// While this page is current, every status except Success keeps polling, Timeout
 				// and Error included.
-				if (context.current == PageType.KidsTimer2_WpsStart && status != MileRa.Apis.ApiValues.WPSStatus.Success) {
+				if (context.current == PageType.KidsTimer2_WpsStart && status != MileRa.Apis.ApiValues.WPSStatus.COMPLETE) {
 					setTimer();
 				} else {
-					if (status == MileRa.Apis.ApiValues.WPSStatus.TimeOut || status == MileRa.Apis.ApiValues.WPSStatus.Error) {
+					if (status == MileRa.Apis.ApiValues.WPSStatus.TIMEOUT || status == MileRa.Apis.ApiValues.WPSStatus.OVERLAP) {
 						//ボタンが押せるように
 						canWps = true;
 						WpsStartCommand.RaiseCanExecuteChanged();

@@ -1,9 +1,5 @@
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
-using MileRa.Utility.Apis;
-using MileRa.Utility.Threads;
-using MileRa.ViewModels.Messaging;
-using MileRa.ViewModels.Threads;
 using MileRa.ViewModels.Validation;
 using System;
 using System.Collections.Generic;
@@ -55,7 +51,7 @@ namespace MileRa.ViewModels.QRLink
             }
             m_ssids = m_detail.ap.ssids;
 
-            SSID ssid = Find(SSIDCategory.MAIN, Band.BAND_2G);
+            SSID ssid = Find(SSIDCategory.MAIN, Band.Frequency_2G);
             _Main2g = ssid;
             RaisePropertyChanged("Main2g");
 
@@ -65,7 +61,7 @@ namespace MileRa.ViewModels.QRLink
             {
                 return;
             }
-            SSID ssid1 = Find(SSIDCategory.MAIN, Band.BAND_5G);
+            SSID ssid1 = Find(SSIDCategory.MAIN, Band.Frequency_5G);
             _Main5g = ssid1;
             RaisePropertyChanged("Main5g");
         }

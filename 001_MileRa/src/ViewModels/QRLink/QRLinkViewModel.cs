@@ -1,10 +1,5 @@
-using MileRa.Apis.ApiValues;
-using MileRa.Resource;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
-using MileRa.Utility.Apis;
-using MileRa.Utility.Threads;
-using MileRa.ViewModels.Messaging;
-using MileRa.ViewModels.Threads;
 using MileRa.ViewModels.Validation;
 using System;
 using System.Collections.Generic;
@@ -108,7 +103,7 @@ namespace MileRa.ViewModels.QRLink
         private string getQRLinkTextFormat()
         {      
 
-            SSID ssid2g = Find(SSIDCategory.MAIN, Band.BAND_2G);
+            SSID ssid2g = Find(SSIDCategory.MAIN, Band.Frequency_2G);
 
             // 2.4 GHz is checked first, and its result decides whether the 5 GHz result matters.
             switch (checkErrorSSID2G(ssid2g))
@@ -142,7 +137,7 @@ namespace MileRa.ViewModels.QRLink
 
             //ルーターが5ghz対応
 
-            SSID ssid5g = Find(SSIDCategory.MAIN, Band.BAND_5G);
+            SSID ssid5g = Find(SSIDCategory.MAIN, Band.Frequency_5G);
 
             // The 5 GHz check also reports SAME_SSSID when ssid, pass and type all equal the 2.4
             // GHz values, so the code then holds one entry.
@@ -284,12 +279,12 @@ namespace MileRa.ViewModels.QRLink
         private QRLinkError checkErrorSSID(SSID ssid)
         {
 
-            if (ValidSSID.checkSSIDChar(ssid.ssid) != ValidSSID.Valid.OK)
+            if (ValidSSID.checkSSIDChar(ssid.ssid) != ValidSSID.SSIDError.NO_ERROR)
             {
                 return QRLinkError.INVALID;
             }
 
-            if (ssid.type == EncryptionType.NONE)
+            if (ssid.type == EncryptionType.None)
             {
                 return QRLinkError.PASS_TYPE_NONE;
             }
@@ -301,7 +296,7 @@ namespace MileRa.ViewModels.QRLink
 
 
 
-            if (ValidSSID.checkPassForQRLink(ssid.pass) != ValidSSID.Valid.OK)
+            if (ValidSSID.checkPassForQRLink(ssid.pass) != ValidSSID.PassError.NO_ERROR)
             {
                 return QRLinkError.INVALID;
             }
@@ -320,11 +315,11 @@ namespace MileRa.ViewModels.QRLink
             {
                 case EncryptionType.WEP:
                     return "1";
-                case EncryptionType.WPA2:
+                case EncryptionType.WPA2_AES:
                     return "2";
-                case EncryptionType.WPA:
+                case EncryptionType.WPA_TKIP:
                     return "3";
-                case EncryptionType.WPA_WPA2:
+                case EncryptionType.MIXED:
                     //仕様未定のため、WPA2が存在する場合WPAを返す
                     return "3";
                 default:

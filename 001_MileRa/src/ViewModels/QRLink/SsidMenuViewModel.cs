@@ -1,10 +1,7 @@
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
-using MileRa.Utility.Apis;
-using MileRa.Utility.Threads;
+using MileRa.Apis;
 using MileRa.ViewModels.KidsTimer2;
-using MileRa.ViewModels.Messaging;
-using MileRa.ViewModels.Threads;
 using MileRa.ViewModels.Validation;
 using System;
 using System.Windows;

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Livet;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using MileRa.ViewModels.Validation;
 
@@ -18,7 +17,7 @@ namespace MileRa.ViewModels.Setup
 		/// Display name used when no encryption type is known. The Type setters fall back to the
 		/// same name on null.
 		/// </summary>
-		static public string DefEncryptionType = EncryptionTypeHelper.name(EncryptionType.WPA2_PSK__AES);
+		static public string DefEncryptionType = EncryptionTypeHelper.name(EncryptionType.WPA2_AES);
 		protected const string VISIBLE = "visible";
 		protected const string HIDDEN = "hidden";
 
@@ -63,7 +62,7 @@ namespace MileRa.ViewModels.Setup
 		/// router and temp are read from the session once here. If the session later replaces them,
 		/// this instance keeps the old references.
 		/// </summary>
-		public AccessPointViewModelBase(Model.Context context)
+		public AccessPointViewModelBase(Context context)
 		{
 			this.context = context;
 			router = this.context.session.router;
@@ -96,30 +95,30 @@ namespace MileRa.ViewModels.Setup
 		/// </summary>
 		protected SSID getMain2g(Router router , RouterDetail temp)
 		{
-			SSID ssid = Find(temp.ap, SSIDCategory.MAIN, Band.GHz2_4);
+			SSID ssid = Find(temp.ap, SSIDCategory.MAIN, Band.Frequency_2G);
 			if( ssid == null )
 			{
-				ssid = Find(router.detail.ap, SSIDCategory.MAIN, Band.GHz2_4);
+				ssid = Find(router.detail.ap, SSIDCategory.MAIN, Band.Frequency_2G);
 			}
 			return ssid;
 		}
 
 		protected SSID getMain5g(Router router, RouterDetail temp)
 		{
-			SSID ssid = Find(temp.ap, SSIDCategory.MAIN, Band.GHz5);
+			SSID ssid = Find(temp.ap, SSIDCategory.MAIN, Band.Frequency_5G);
 			if (ssid == null)
 			{
-				ssid = Find(router.detail.ap, SSIDCategory.MAIN, Band.GHz5);
+				ssid = Find(router.detail.ap, SSIDCategory.MAIN, Band.Frequency_5G);
 			}
 			return ssid;
 		}
 
 		protected SSID getGuest5g(Router router, RouterDetail temp)
 		{
-			SSID ssid = Find(temp.ap, SSIDCategory.GUEST, Band.GHz5);
+			SSID ssid = Find(temp.ap, SSIDCategory.GUEST, Band.Frequency_5G);
 			if (ssid == null)
 			{
-				ssid = Find(router.detail.ap, SSIDCategory.GUEST, Band.GHz5);
+				ssid = Find(router.detail.ap, SSIDCategory.GUEST, Band.Frequency_5G);
 			}
 			return ssid;
 		}
@@ -127,10 +126,10 @@ namespace MileRa.ViewModels.Setup
 
 		protected SSID getGuest2g(Router router, RouterDetail temp)
 		{
-			SSID ssid = Find(temp.ap, SSIDCategory.GUEST, Band.GHz2_4);
+			SSID ssid = Find(temp.ap, SSIDCategory.GUEST, Band.Frequency_2G);
 			if (ssid == null)
 			{
-				ssid = Find(router.detail.ap, SSIDCategory.GUEST, Band.GHz2_4);
+				ssid = Find(router.detail.ap, SSIDCategory.GUEST, Band.Frequency_2G);
 			}
 			return ssid;
 		}
@@ -163,7 +162,7 @@ namespace MileRa.ViewModels.Setup
 
 		protected bool isTypeNone(string type)
 		{
-			if( type == EncryptionTypeHelper.name(EncryptionType.NONE) )
+			if( type == EncryptionTypeHelper.name(EncryptionType.None) )
 			{
 				return true;
 			}
@@ -406,25 +405,25 @@ namespace MileRa.ViewModels.Setup
 		/// </summary>
 		protected void saveMain2g(RouterDetail temp)
 		{
-			SSID ssid = new SSID() { category = SSIDCategory.MAIN, band = Band.GHz2_4, ssid = _Main2gSSID, pass = _Main2gPass, type = EncryptionTypeHelper.parse(_Main2gType), };
+			SSID ssid = new SSID() { category = SSIDCategory.MAIN, band = Band.Frequency_2G, ssid = _Main2gSSID, pass = _Main2gPass, type = EncryptionTypeHelper.parse(_Main2gType), };
 			SaveSSID(temp.ap, ssid);
 		}
 
 		protected void saveMain5g(RouterDetail temp)
 		{
-			SSID ssid = new SSID() { category = SSIDCategory.MAIN, band = Band.GHz5, ssid = _Main5gSSID, pass = _Main5gPass, type = EncryptionTypeHelper.parse(_Main5gType), };
+			SSID ssid = new SSID() { category = SSIDCategory.MAIN, band = Band.Frequency_5G, ssid = _Main5gSSID, pass = _Main5gPass, type = EncryptionTypeHelper.parse(_Main5gType), };
 			SaveSSID(temp.ap, ssid);
 		}
 
 		protected void saveGuest2g(RouterDetail temp)
 		{
-			SSID ssid = new SSID() { category = SSIDCategory.GUEST, band = Band.GHz2_4, ssid = _Guest2gSSID, pass = _Guest2gPass, type = EncryptionTypeHelper.parse(_Guest2gType), };
+			SSID ssid = new SSID() { category = SSIDCategory.GUEST, band = Band.Frequency_2G, ssid = _Guest2gSSID, pass = _Guest2gPass, type = EncryptionTypeHelper.parse(_Guest2gType), };
 			SaveSSID(temp.ap, ssid);
 		}
 
 		protected void saveGuest5g(RouterDetail temp)
 		{
-			SSID ssid = new SSID() { category = SSIDCategory.GUEST, band = Band.GHz5, ssid = _Guest5gSSID, pass = _Guest5gPass, type = EncryptionTypeHelper.parse(_Guest5gType), };
+			SSID ssid = new SSID() { category = SSIDCategory.GUEST, band = Band.Frequency_5G, ssid = _Guest5gSSID, pass = _Guest5gPass, type = EncryptionTypeHelper.parse(_Guest5gType), };
 			SaveSSID(temp.ap, ssid);
 		}
 
@@ -513,7 +512,7 @@ namespace MileRa.ViewModels.Setup
 			{
 				// A null selection falls back to the default name, so the stored type is never
 				// null.
-				if( value == null){	value = EncryptionTypeHelper.name(EncryptionType.WPA2_PSK__AES); }
+				if( value == null){	value = EncryptionTypeHelper.name(EncryptionType.WPA2_AES); }
 				if( _Main2gType == value ) { return; }
 				_Main2gType = value;
 				RaisePropertyChanged("Main2gType");
@@ -572,7 +571,7 @@ namespace MileRa.ViewModels.Setup
 			get{ return _Main5gType; }
 			set
 			{
-				if( value == null){	value = EncryptionTypeHelper.name(EncryptionType.WPA2_PSK__AES); }
+				if( value == null){	value = EncryptionTypeHelper.name(EncryptionType.WPA2_AES); }
 				if (_Main5gType == value) { return; }
 				_Main5gType = value;
 				RaisePropertyChanged("Main5gType");
@@ -626,7 +625,7 @@ namespace MileRa.ViewModels.Setup
 		{
 			get{ return _Guest2gType; }
 			set{
-				if( value == null){	value = EncryptionTypeHelper.name(EncryptionType.WPA2_PSK__AES); }
+				if( value == null){	value = EncryptionTypeHelper.name(EncryptionType.WPA2_AES); }
 				if( _Guest2gType == value){	return; }
 				_Guest2gType = value;
 				RaisePropertyChanged("Guest2gType");
@@ -681,7 +680,7 @@ namespace MileRa.ViewModels.Setup
 		{
 			get{ return _Guest5gType; }
 			set{
-				if( value == null){	value = EncryptionTypeHelper.name(EncryptionType.WPA2_PSK__AES); }
+				if( value == null){	value = EncryptionTypeHelper.name(EncryptionType.WPA2_AES); }
 				if( _Guest5gType == value){	return; }
 				_Guest5gType = value;
 				RaisePropertyChanged("Guest5gType");

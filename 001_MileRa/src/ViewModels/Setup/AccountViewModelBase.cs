@@ -1,4 +1,4 @@
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using MileRa.ViewModels.Validation;
 using System;

@@ -1,7 +1,6 @@
 using System;
-using Livet;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 
 namespace MileRa.ViewModels.Setup
@@ -52,7 +51,7 @@ namespace MileRa.ViewModels.Setup
         public string DNS2 { get { return _DNS2; } set { if (_DNS2 == value) return; _DNS2 = value; RaisePropertyChanged("DNS2"); } }
 
         /// <summary>
-        /// Copied from temp. The line and access-point sections are filled only in Mode.NORMAL.
+        /// Copied from temp. The line and access-point sections are filled only in Mode.ROUTER.
         /// </summary>
         protected Mode mode;
 
@@ -78,13 +77,13 @@ namespace MileRa.ViewModels.Setup
         }
 
         /// <summary>
-        /// Only NORMAL mode shows line settings. PPPoE puts user and password in the Label1/Wan1
+        /// Only ROUTER mode shows line settings. PPPoE puts user and password in the Label1/Wan1
         /// and Label2/Wan2 rows. Other types put IP and gateway there and fill the subnet and DNS
         /// rows. Null addresses show as "".
         /// </summary>
         public virtual void SetWanType()
         {
-            if (mode != Mode.NORMAL) return;
+            if (mode != Mode.ROUTER) return;
 
             this.WanType = WanTypeHelper.display(temp.type);
 
@@ -129,20 +128,20 @@ namespace MileRa.ViewModels.Setup
 
           
         /// <summary>
-        /// BRIDGE and ROUTER modes have no access-point section. SSID1 and SSID2 are the 2.4 GHz
+        /// REPEATER and CONVERTER modes have no access-point section. SSID1 and SSID2 are the 2.4 GHz
         /// free and custom networks; SSID3 and SSID4 are the 5 GHz ones.
         /// </summary>
         private void SetAccessPoint()
         {
-            if (mode == Mode.BRIDGE) { return; }
-            if (mode == Mode.ROUTER) { return; }
+            if (mode == Mode.REPEATER) { return; }
+            if (mode == Mode.CONVERTER) { return; }
 
             if (temp.ap == null) return;
 
-            SSID s1 = Find(SSIDCategory.FREE, Band.BAND24G);
-            SSID s2 = Find(SSIDCategory.FREE, Band.BAND5G);
-            SSID c1 = Find(SSIDCategory.CUSTOM, Band.BAND24G);
-            SSID c2 = Find(SSIDCategory.CUSTOM, Band.BAND5G);
+            SSID s1 = Find(SSIDCategory.MAIN, Band.Frequency_2G);
+            SSID s2 = Find(SSIDCategory.MAIN, Band.Frequency_5G);
+            SSID c1 = Find(SSIDCategory.GUEST, Band.Frequency_2G);
+            SSID c2 = Find(SSIDCategory.GUEST, Band.Frequency_5G);
 
             // SSIDValue reads fields of its argument, so both 2.4 GHz entries must exist in
             // temp.ap.ssids.

@@ -1,6 +1,6 @@
 using MileRa.Apis;
 using MileRa.Utility;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 
 using System.Windows;
 using System.Net.NetworkInformation;

@@ -1,10 +1,6 @@
 using System;
-using Livet;
 using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
 using MileRa.Utility;
 
 namespace MileRa.ViewModels.Setup

@@ -1,8 +1,4 @@
 using System;
-using Livet;
-using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 using System.Windows;
 using MileRa.Utility;
 

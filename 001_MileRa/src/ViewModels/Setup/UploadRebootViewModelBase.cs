@@ -1,5 +1,5 @@
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using System;
 
@@ -84,7 +84,7 @@ namespace MileRa.ViewModels.Setup
             {
                 // Takes the main-category 2.4 GHz SSID from the access point settings held in the
                 // session.
-                SSID ssid = context.session.temp.ap.ssids.Find(x => x.category == SSIDCategory.main && x.band == Band._2_4g);
+                SSID ssid = context.session.temp.ap.ssids.Find(x => x.category == SSIDCategory.MAIN && x.band == Band.Frequency_2G);
 
                 System.Threading.Thread.Sleep(10000);
 

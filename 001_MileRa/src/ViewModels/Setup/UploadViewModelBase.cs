@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Livet;
-using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 
 
@@ -223,7 +219,7 @@ namespace MileRa.ViewModels.Setup
         /// </summary>
         private void SetWanType()
         {
-            if (mode != Mode.NORMAL) return;
+            if (mode != Mode.ROUTER) return;
 
             info.type = temp.type;
 
@@ -237,7 +233,7 @@ namespace MileRa.ViewModels.Setup
                     info.pppoe = temp.pppoe;
 
                     break;
-                case WanType.FIXED:
+                case WanType.STATIC:
                     if (temp.inf == null) return;
 
                     info.inf = temp.inf;
@@ -252,16 +248,16 @@ namespace MileRa.ViewModels.Setup
         /// </summary>
         private void SetAccessPoint()
         {
-            if (mode == Mode.BRIDGE) return;
-            if (mode == Mode.ROUTER) return;
+            if (mode == Mode.REPEATER) return;
+            if (mode == Mode.CONVERTER) return;
 
             if (temp.ap == null) return;
             if (router.detail.ap == null) return;
 
-            SSID a = Find(SSIDCategory.FREE, Band.BAND24G);
-            SSID b = Find(SSIDCategory.FREE, Band.BAND5G);
-            SSID c = Find(SSIDCategory.CUSTOM, Band.BAND24G);
-            SSID d = Find(SSIDCategory.CUSTOM, Band.BAND5G);
+            SSID a = Find(SSIDCategory.MAIN, Band.Frequency_2G);
+            SSID b = Find(SSIDCategory.MAIN, Band.Frequency_5G);
+            SSID c = Find(SSIDCategory.GUEST, Band.Frequency_2G);
+            SSID d = Find(SSIDCategory.GUEST, Band.Frequency_5G);
 
             var ssids = new List<SSID>();
 

@@ -1,6 +1,6 @@
 using System;
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 
 namespace MileRa.ViewModels.Setup
@@ -39,7 +39,7 @@ namespace MileRa.ViewModels.Setup
             // Save requires session.temp to be non-null.
             RouterDetail temp = context.session.temp;
 
-            temp.mode = Mode.NORMAL;
+            temp.mode = Mode.ROUTER;
             temp.type = WanType.DHCP;
 
             SaveDHCP(temp);
@@ -80,7 +80,7 @@ namespace MileRa.ViewModels.Setup
         {
             WanNetwork routerSetting = router.detail.inf;
 
-            routerDetail.mode = Mode.NORMAL;
+            routerDetail.mode = Mode.ROUTER;
             routerDetail.type = WanType.DHCP;
 
             // A new WanNetwork, so temp.inf is never the same object as router.detail.inf.

@@ -1,19 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Livet;
-using Livet.Commands;
-using Livet.Messaging;
-using Livet.Messaging.Windows;
 using MileRa.ViewModels.Validation;
 using MileRa.Utility;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 
 namespace MileRa.ViewModels.Setup
 {
     /// <summary>
     /// PPPoE credentials page. Values come from temp, otherwise from the router. Save writes them
-    /// into temp and sets mode NORMAL and type PPPOE.
+    /// into temp and sets mode ROUTER and type PPPOE.
     /// </summary>
     public class WanPPPoEViewModelBase : ViewModelBase
     {
@@ -110,7 +106,7 @@ namespace MileRa.ViewModels.Setup
 
         private void SavePPPoE(RouterDetail router)
         {
-            router.mode = Mode.NORMAL;
+            router.mode = Mode.ROUTER;
             router.type = WanType.PPPOE;
             // A new PPPoE object on every save. The upload step sends it only when it is not Equal
             // to the router's credentials.

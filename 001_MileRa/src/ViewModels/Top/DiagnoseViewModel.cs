@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using MileRa.Models.Base;
 using MileRa.Utility;
 using MileRa.Apis;
 using System.IO;
-using MileRa.Models;
-using MileRa.Models.Common;
 
 namespace MileRa.ViewModels.Top
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using MileRa.Models.Base;
 using MileRa.Utility;
 using MileRa.Apis;
 

@@ -3,7 +3,7 @@ using System.Windows;
 using Livet.Commands;
 
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
 using MileRa.ViewModels.Setup;
 using MileRa.ViewModels.Constants;

@@ -1,9 +1,8 @@
 using System;
 
 using MileRa.Apis;
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 using MileRa.Utility;
-using Livet;
 using Livet.Commands;
 using System.Diagnostics;
 using MileRa.ViewModels.KidsTimer2;
@@ -29,9 +28,9 @@ namespace MileRa.ViewModels.Top
 
         public void Initialize()
         {
-            // The kids timer is turned off for a router in AP or STATION mode. KidsTimerIsEnable
+            // The kids timer is turned off for a router in AP or CONVERTER mode. KidsTimerIsEnable
             // is text, only "True" or "False", for binding.
-            if (router != null && (router.current == Mode.AP || router.current == Mode.STATION))
+            if (router != null && (router.current == Mode.AP || router.current == Mode.CONVERTER))
             {
                 KidsTimerIsEnable = "False";
             }
@@ -81,7 +80,7 @@ namespace MileRa.ViewModels.Top
         }
 
         /// <summary>
-        /// Allowed only in ROUTER or BRIDGE mode, and never with no router selected.
+        /// Allowed only in ROUTER or REPEATER mode, and never with no router selected.
         /// </summary>
         public bool CanKidstimer()
         {
@@ -90,7 +89,7 @@ namespace MileRa.ViewModels.Top
 
             if (context.router.current == Mode.ROUTER)
                 return true;
-            else if (context.router.current == Mode.BRIDGE)
+            else if (context.router.current == Mode.REPEATER)
                 return true;
             else
                 return false;
@@ -199,7 +198,7 @@ namespace MileRa.ViewModels.Top
 
         public bool CanQRcode()
         {
-            // Disabled with no router or in AP mode. Every other mode, STATION included, is
+            // Disabled with no router or in AP mode. Every other mode, CONVERTER included, is
             // allowed.
             if (context.router == null)
                 return false;

@@ -1,7 +1,6 @@
-using MileRa.Apis.ApiValues;
+using static MileRa.Apis.ApiValues;
 
 using MileRa.Utility;
-using MileRa.Controls.Entity;
 
 using System.Windows;
 using System.Text.RegularExpressions;
@@ -99,7 +98,7 @@ namespace MileRa.ViewModels.Validation
         /// </summary>
         public static PassError checkPass(string value, EncryptionType enc)
         {
-            if (EncryptionType.NONE == enc)
+            if (EncryptionType.None == enc)
             {
                 if (StringUtil.IsNullOrEmpty(value))
                     return PassError.NO_ERROR;
@@ -108,7 +107,7 @@ namespace MileRa.ViewModels.Validation
             }
             else
             {
-                if (!(EncryptionType.NONE == enc) && StringUtil.IsNullOrEmpty(value))
+                if (!(EncryptionType.None == enc) && StringUtil.IsNullOrEmpty(value))
                     return PassError.NULL;
             }
             if (!Regex.Match(value, INPUT_EABLE).Success)
@@ -118,9 +117,9 @@ namespace MileRa.ViewModels.Validation
 
             switch (enc)
             {
-                case EncryptionType.WPA_AES:
+                case EncryptionType.WPA2_AES:
                 case EncryptionType.WPA_TKIP:
-                case EncryptionType.WPA2_MIX:
+                case EncryptionType.MIXED:
                     // A 64-character WPA key must be all hex, so "_" or "-" there gives
                     // INVALID_HEX; any other length must be 8 to 63 characters.
                     if (value.Length == 64)
@@ -151,7 +150,7 @@ namespace MileRa.ViewModels.Validation
                             return PassError.INVALID_LEN;
                     }
                     break;
-                case EncryptionType.NONE:
+                case EncryptionType.None:
                     break;
                 // Any encryption type not listed above is rejected with INVALID_CHAR.
                 default:
@@ -182,7 +181,7 @@ namespace MileRa.ViewModels.Validation
                 case PassError.INVALID_LEN:
                     if (enc == EncryptionType.WEP)
                         return "5文字か13文字のASCIIコードもしくは10文字か26文字のHEXで入力してください。";
-                    else if(enc == EncryptionType.NONE)
+                    else if(enc == EncryptionType.None)
                         return "パスワードは不要です。";
                     else
                         return "8文字以上64文字以内で入力してください。";
