@@ -11,7 +11,7 @@ using Easy = MileRa.ViewModels.EasySetup;
 namespace MileRa.ViewModels
 {
     /// <summary>
-    /// 画面間で共有する状態と画面遷移。
+    /// 画面間で共有する状態と画面遷移。メインウィンドウ (main) が無いときは画面もダイアログも表示しない。
     /// </summary>
     public class Context
     {
@@ -60,7 +60,7 @@ namespace MileRa.ViewModels
             last = current;
             current = page;
             ViewModelBase vm = create(page);
-            if (vm != null) main.CurrentViewModel = vm;
+            if (vm != null && main != null) main.CurrentViewModel = vm;
         }
 
         ViewModelBase create(PageType page)
@@ -157,32 +157,32 @@ namespace MileRa.ViewModels
 
         public void ShowDialog<T>(T content, DialogType type) where T : ViewModel
         {
-            main.ShowDialog(content, type);
+            main?.ShowDialog(content, type);
         }
 
         public void CloseDialog()
         {
-            main.CloseDialog();
+            main?.CloseDialog();
         }
 
         public void ShowMessage<T>(T content) where T : ViewModel
         {
-            main.ShowMessage(content);
+            main?.ShowMessage(content);
         }
 
         public void CloseMessage()
         {
-            main.CloseMessage();
+            main?.CloseMessage();
         }
 
         public void ShowProgress<T>(T content) where T : ViewModel
         {
-            main.ShowProgress(content);
+            main?.ShowProgress(content);
         }
 
         public void CloseProgress()
         {
-            main.CloseProgress();
+            main?.CloseProgress();
         }
     }
 }
