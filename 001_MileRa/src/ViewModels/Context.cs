@@ -60,7 +60,15 @@ namespace MileRa.ViewModels
             last = current;
             current = page;
             ViewModelBase vm = create(page);
-            if (vm != null && main != null) main.CurrentViewModel = vm;
+            if (vm != null) onMain(() => main.CurrentViewModel = vm);
+        }
+
+        /// <summary>
+        /// メインウィンドウへの操作。ラムダにしておくと、main が無いときはウィンドウの型を読み込まない。
+        /// </summary>
+        void onMain(System.Action action)
+        {
+            if (main != null) action();
         }
 
         ViewModelBase create(PageType page)
@@ -157,32 +165,32 @@ namespace MileRa.ViewModels
 
         public void ShowDialog<T>(T content, DialogType type) where T : ViewModel
         {
-            main?.ShowDialog(content, type);
+            onMain(() => main.ShowDialog(content, type));
         }
 
         public void CloseDialog()
         {
-            main?.CloseDialog();
+            onMain(() => main.CloseDialog());
         }
 
         public void ShowMessage<T>(T content) where T : ViewModel
         {
-            main?.ShowMessage(content);
+            onMain(() => main.ShowMessage(content));
         }
 
         public void CloseMessage()
         {
-            main?.CloseMessage();
+            onMain(() => main.CloseMessage());
         }
 
         public void ShowProgress<T>(T content) where T : ViewModel
         {
-            main?.ShowProgress(content);
+            onMain(() => main.ShowProgress(content));
         }
 
         public void CloseProgress()
         {
-            main?.CloseProgress();
+            onMain(() => main.CloseProgress());
         }
     }
 }
