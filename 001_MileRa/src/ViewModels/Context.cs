@@ -46,9 +46,12 @@ namespace MileRa.ViewModels
         public Device deviceInfo { get; set; }
         public Device deviceInfo_edit { get; set; }
 
+        /// <summary>
+        /// 新しいセッションにする。設定するルーターは選択中のルーターから始める。
+        /// </summary>
         public void SessionClear()
         {
-            session = new Session();
+            session = new Session { router = router };
         }
 
         /// <summary>

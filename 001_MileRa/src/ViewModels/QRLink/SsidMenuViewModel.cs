@@ -117,7 +117,7 @@ namespace MileRa.ViewModels.QRLink
             catch (UserNotValid)
             {
                 // A wrong user or password asks for login again instead of showing the error
-                // popup. ret keeps its earlier value.
+                // popup, and the details are fetched again after it.
                 needShowLoginDialog = true;
             }
             catch (PasswordNotValid)
@@ -136,10 +136,17 @@ namespace MileRa.ViewModels.QRLink
 
             if (needShowLoginDialog)
             {
+                needShowLoginDialog = false;
                 LoginViewModel vm = new LoginViewModel(context);
                 vm.Open();
 
-                needShowLoginDialog = context.SuccessFlag;
+                // ログインし直せたら WAN 情報を取得し直す。キャンセルならこのページに留まる。
+                if (context.SuccessFlag)
+                {
+                    Do(() => { }, OpenRouterInfoProgressDialog);
+                    Do(GetWanInfo, GetWanInfoFinish);
+                }
+                return;
             }
 
             // Any other failure shows a generic popup and goes to Splash, with router.detail left

@@ -21,9 +21,9 @@ namespace MileRa.ViewModels.Top
             this.context = context;
             this.resource = R.get(this);
 
+            router = context.router;
             Initialize();
             context.SessionClear();
-            router = context.router;
         }
 
         public void Initialize()
