@@ -97,7 +97,12 @@ namespace MileRa.Tests
         public void HintsOpenHelpPagesShippedBesideTheProgram()
         {
             foreach (var page in new[] { PageType.Easy_RouterSearch, PageType.Classic_RouterSearch, PageType.Easy_AccessPoint_Main, PageType.Easy_AccessPoint_Guest, PageType.Classic_AccessPoint })
-                Assert.True(File.Exists(HtmlFile.getUri(page)), page.ToString());
+            {
+                // The test host is not the program, so the page is looked up beside the program's copy here.
+                var uri = HtmlFile.getUri(page);
+                Assert.StartsWith(System.Windows.Forms.Application.StartupPath + "/html/contents(", uri);
+                Assert.True(File.Exists(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "html", Path.GetFileName(uri))), uri);
+            }
         }
     }
 }
