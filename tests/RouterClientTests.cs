@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Net;
 using MileRa.Apis;
@@ -166,11 +167,20 @@ namespace MileRa.Tests
 
         public void Dispose() { router.Dispose(); }
 
+        /// <summary>
+        /// Never lets the search go off this machine: the setting must still point at the stand-in.
+        /// </summary>
+        static WiFiService Wifi()
+        {
+            Assert.Equal("127.0.0.2", ConfigurationManager.AppSettings["RouterSearchAddress"]);
+            return new WiFiService();
+        }
+
         [Fact]
         public void SearchRouter_ListsARouterNotInSetupMode()
         {
             router = new RouterStandIn("127.0.0.2", "admin", "pw").Start();
-            var wifi = new WiFiService();
+            var wifi = Wifi();
             var r = wifi.searchRouter().Single();
             Assert.Equal(IPAddress.Parse("127.0.0.2"), r.ip);
             Assert.False(r.wpsstatus);
@@ -186,7 +196,7 @@ namespace MileRa.Tests
         public void FindRouter_TakesAFactoryFreshRouterInSetupMode()
         {
             router = new RouterStandIn("127.0.0.2", "", "", true).Start();
-            var wifi = new WiFiService();
+            var wifi = Wifi();
             var r = wifi.findRouter("milera-5g"); // logs in through the re-login with the empty account
             Assert.True(r.wpsstatus);
             Assert.Equal("milera-2g", r.detail.ap.ssids[0].ssid);
