@@ -1,4 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
+using MileRa.Stubs;
+using MileRa.ViewModels.KidsTimer2;
+using MileRa.ViewModels.Top;
 using MileRa.ViewModels;
 using MileRa.ViewModels.Constants;
 using MileRa.ViewModels.QRLink;
@@ -23,6 +27,28 @@ namespace MileRa.Tests
             var context = new Context(null);
             context.router = new Router { detail = new RouterDetail { ap = new AccessPoint { available5g = has5g, ssids = new List<SSID>(ssids) } } };
             return new QRLinkViewModel(context);
+        }
+
+        [Fact]
+        public void QRTextAndSsidPageShowTheRoutersMainSsids()
+        {
+            using (var ui = new UiThread())
+            using (var router = new RouterStandIn("127.0.0.2", "admin", "pw").Start())
+            {
+                var context = new Context(null);
+                context.router = context.wifi.searchRouter().Single();
+                new TopMenuViewModel(context).QRcode();
+                var login = new LoginViewModel(context) { User = "admin", Password = "pw" };
+                login.RightButton();
+                Assert.True(ui.Pump(() => context.SuccessFlag));
+
+                // What SsidMenu's GetWanInfo fetches and stores before it opens either page.
+                context.router.detail = context.router.api.getWanInfo();
+                Assert.Equal("V:2 T:2 S1:milera-2g E1:2 P1:main2gpass S2:milera-5g E2:2 P2:main5gpass", new QRLinkViewModel(context).MainQRcode);
+                var ssids = new DisplaySSIDViewModel(context);
+                Assert.Equal(new[] { "2.4GHz", "SSID    milera-2g", "パスワード　main2gpass", "暗号方式　WPA2 AES" }, new[] { ssids.Main2g.Type, ssids.Main2g.SSID, ssids.Main2g.Pass, ssids.Main2g.Enc });
+                Assert.Equal("SSID    milera-5g", ssids.Main5g.SSID);
+            }
         }
 
         [Fact]

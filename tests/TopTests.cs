@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Configuration;
 using MileRa.Apis;
+using MileRa.Stubs;
 using MileRa.Utility;
 using MileRa.ViewModels;
 using MileRa.ViewModels.Constants;
@@ -33,6 +35,58 @@ namespace MileRa.Tests
             Assert.Equal(PageType.Top_DownLoadSetupGuide, nextStart.current);
             new DownLoadSetupGuideViewModel(nextStart).Next();
             Assert.Equal(PageType.Top_SelectRouter, nextStart.current);
+        }
+
+        [Fact]
+        public void SelectRouterListsTheFoundRoutersOrMovesOn()
+        {
+            Assert.Equal("127.0.0.2", ConfigurationManager.AppSettings["RouterSearchAddress"]);
+            using (var ui = new UiThread())
+            {
+                var context = new Context(null) { current = PageType.Top_SelectRouter };
+                new SelectRouterViewModel(context);
+                Assert.True(ui.Pump(() => context.current == PageType.Top_TopMenu));
+                Assert.Null(context.router);
+
+                using (var router = new RouterStandIn().Start())
+                {
+                    context = new Context(null) { current = PageType.Top_SelectRouter };
+                    var page = new SelectRouterViewModel(context);
+                    Assert.True(ui.Pump(() => page.Router1.hidden == "Visible"));
+                    Assert.Equal("IPアドレス:127.0.0.2", page.Router1.Ip);
+                    page.BtnScroll();
+                    Assert.Equal(new[] { "Visible", "Hidden" }, new[] { page.Router1.hidden, page.Router2.hidden });
+                    page.BtnMode("0");
+                    Assert.Equal(PageType.Classic_SelectRouterMode, context.current);
+                    page.BtnRouter("0");
+                    Assert.Equal(PageType.Top_TopMenu, context.current);
+                    Assert.Equal(router.State.Mac, context.router.mac);
+
+                    router.State.SetupMode = true;
+                    context = new Context(null);
+                    page = new SelectRouterViewModel(context);
+                    Assert.True(ui.Pump(() => context.current == PageType.Top_TopMenu));
+                    Assert.Null(context.router);
+                }
+            }
+        }
+
+        [Fact]
+        public void SelectSetupModeFindsTheRouterInSetupMode()
+        {
+            Assert.Equal("127.0.0.2", ConfigurationManager.AppSettings["RouterSearchAddress"]);
+            using (var ui = new UiThread())
+            using (var router = new RouterStandIn("127.0.0.2", "", "", true).Start())
+            {
+                var context = new Context(null);
+                var page = new SelectSetupModeViewModel(context);
+                Assert.True(ui.Pump(() => context.session.router != null));
+                Assert.Equal(router.State.Mac, context.session.router.mac);
+                page.ClassicSetup();
+                Assert.Equal(PageType.Classic_RouterSearchFinish, context.current);
+                page.EasySetup();
+                Assert.Equal(PageType.Easy_Prolog, context.current);
+            }
         }
 
         static TopMenuViewModel Menu(Context context, Mode? mode)
