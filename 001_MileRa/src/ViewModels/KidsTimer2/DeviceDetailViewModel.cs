@@ -45,21 +45,18 @@ namespace MileRa.ViewModels.KidsTimer2 {
             context.ShowDialog(this, DialogType.MIDDLE);
         }
         /// <summary>
-        /// Does nothing without a context.
+        /// Does nothing without a context. The type must return to stored form before closing, on
+        /// OK and on cancel, or the shared object keeps the display form.
         /// </summary>
         public override void Close() {
             if (context == null) {
                 return;
             }
+            device.type = FormatForDisplay.getDeviceType(device.type);
             context.CloseDialog();
         }
 
-        /// <summary>
-        /// The type must return to stored form before closing, or the shared object keeps the
-        /// display form.
-        /// </summary>
         public override void RightButton() {
-            device.type = FormatForDisplay.getDeviceType(device.type);
             context.deviceInfo_edit.name = device.name;
             Close();
         }

@@ -546,8 +546,6 @@ namespace MileRa.ViewModels.KidsTimer2
                 PopupViewModel popup = new PopupViewModel(context, PopupViewModel.Level.ERROR, error);
                 popup.Open();
                 context.next(PageType.Splash);
-                // On error this view is also closed, in addition to moving to the splash page.
-                Close();
                 return;
             }
             FilterViewModel dialog = new FilterViewModel(context, Filterlist);
@@ -758,6 +756,8 @@ namespace MileRa.ViewModels.KidsTimer2
             TimerViewModel model = new TimerViewModel(context);
             model.Open();
             timer = FormatForDisplay.getDisTimer(device_edit.recommend.timer.limit);
+            // The limit takes part in diffRecommend, so the custom marker is recomputed.
+            setUserCustom();
         }
 
         private Livet.Commands.ViewModelCommand _scheduleBtnCommand;

@@ -29,8 +29,8 @@ namespace MileRa.ViewModels.KidsTimer2
 
             this.router = context.router;
 
-            // The fetch starts from the constructor, so getLicenseFinish may show a popup, close
-            // this page and move to Splash before the page is used.
+            // The fetch starts from the constructor, so getLicenseFinish may show a popup and move
+            // to Splash before the page is used.
             Initialize();
         }
 
@@ -84,7 +84,6 @@ namespace MileRa.ViewModels.KidsTimer2
             {
                 PopupViewModel p = new PopupViewModel(context, PopupViewModel.Level.ERROR, error);
                 p.Open();
-                Close();
                 context.next(PageType.Splash);
                 return;
             }

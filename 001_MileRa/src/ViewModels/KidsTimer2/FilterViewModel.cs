@@ -31,16 +31,14 @@ namespace MileRa.ViewModels.KidsTimer2
         {
             list = filterlist;
 
-            // The filter id is used directly as the radio index, so it must be between 0 and 5.
+            // The radio slot is the filter's position in filterlist, which RightButton reads back.
             int filterId = context.deviceInfo_edit.recommend.filter.id;
-            list.FindIndex(a =>
+            int position = list.FindIndex(a =>
                 {
                     return a.id == filterId;
                 });
 
-            // The radio slot number is read back as a position in filterlist, so filterlist is
-            // expected to be ordered by id.
-            radio[filterId] = true;
+            radio[position] = true;
             RaisePropertyChanged("radio");
         }
 

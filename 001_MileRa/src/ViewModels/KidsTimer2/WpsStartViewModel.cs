@@ -91,8 +91,8 @@ namespace MileRa.ViewModels.KidsTimer2 {
 			Do(DoGetStatus, getStatusFinish);
 		}
 		private void DoGetStatus() {
-			// The button stays disabled while polling. Only a communication error, or Timeout or
-			// Error after leaving this page, enables it again.
+			// The button stays disabled while polling. A communication error, Timeout or Error
+			// enables it again.
 			canWps = false;
 			WpsStartCommand.RaiseCanExecuteChanged();
 			// Reset on each poll, so only the latest failure is reported.
@@ -128,16 +128,17 @@ namespace MileRa.ViewModels.KidsTimer2 {
 				canWps = true;
 				WpsStartCommand.RaiseCanExecuteChanged();
 			} else {
-				// While this page is current, every status except Success keeps polling, Timeout
-				// and Error included.
-				if (context.current == PageType.KidsTimer2_WpsStart && status != MileRa.Apis.ApiValues.WPSStatus.COMPLETE) {
+				// While this page is current, polling goes on until WPS completes, times out or fails.
+				if (context.current == PageType.KidsTimer2_WpsStart && status != MileRa.Apis.ApiValues.WPSStatus.COMPLETE
+					&& status != MileRa.Apis.ApiValues.WPSStatus.TIMEOUT && status != MileRa.Apis.ApiValues.WPSStatus.OVERLAP) {
 					setTimer();
 				} else {
 					if (status == MileRa.Apis.ApiValues.WPSStatus.TIMEOUT || status == MileRa.Apis.ApiValues.WPSStatus.OVERLAP) {
 						//ボタンが押せるように
 						canWps = true;
 						WpsStartCommand.RaiseCanExecuteChanged();
-					} else {
+					} else if (context.current == PageType.KidsTimer2_WpsStart) {
+						// A poll that ends after the user has left this page does not move on.
 						Next();
 					}
 				}
