@@ -109,9 +109,20 @@ namespace MileRa.ViewModels.EasySetup {
         }
         public void GetWanInfoFinish() {
             if (needShowLoginDialog) {
+                needShowLoginDialog = false;
+                progressdlg.Close();
+                context.SuccessFlag = false;
                 LoginViewModel lg = new LoginViewModel(context);
                 lg.Open();
-                needShowLoginDialog = context.SuccessFlag;
+                // ログインし直せたら WAN 情報を取得し直す。キャンセルならこのページに留まる。
+                if (context.SuccessFlag) {
+                    Do(() => { }, () => OpenRouterInfoProgressDialog());
+                    Do(() => GetWanInfo(), () => GetWanInfoFinish());
+                    return;
+                }
+                BtnNextPressed = false;
+                NextCommand.RaiseCanExecuteChanged();
+                return;
             }
             BtnNextPressed = false;
             NextCommand.RaiseCanExecuteChanged();
