@@ -25,7 +25,7 @@ namespace MileRa.Tests
 
         public void Dispose() { if (stand != null) stand.Dispose(); }
 
-        static bool HasProfile(string ssid)
+        internal static bool HasProfile(string ssid)
         {
             return new WlanClient().Interfaces[0].ConnectSynchronously(Wlan.WlanConnectionMode.Profile, Wlan.Dot11BssType.Any, ssid, 0);
         }
@@ -33,7 +33,7 @@ namespace MileRa.Tests
         /// <summary>
         /// The Login dialog's own view model, as the user would answer it.
         /// </summary>
-        static void Login(Context c, UiThread ui, string user, string pass)
+        internal static void Login(Context c, UiThread ui, string user, string pass)
         {
             new LoginViewModel(c) { User = user, Password = pass }.RightButton();
             Assert.True(ui.Pump(() => c.SuccessFlag));

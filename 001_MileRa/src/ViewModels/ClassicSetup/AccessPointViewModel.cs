@@ -315,7 +315,7 @@ namespace MileRa.ViewModels.ClassicSetup
                 Guest5gType = DefEncryptionType;
             }
 
-            SaveSSIDs(temp);
+            Save();
             base.SkipGuest();
         }
     }

@@ -43,15 +43,15 @@ namespace MileRa.ViewModels.ClassicSetup
             }
 
             // Each call advances one page and wraps to page 1 once the previous page reached the
-            // end. With 20 SSIDs, page goes 0→1, 1→2 (9 ≤ 20), 2→3 (18 ≤ 20), then 3→1 (27 > 20).
-            page = page * PAGE_SIZE <= mApList.Count ? page + 1 : 1;
+            // end. With 20 SSIDs, page goes 0→1, 1→2 (9 < 20), 2→3 (18 < 20), then 3→1 (27 ≥ 20).
+            page = page * PAGE_SIZE < mApList.Count ? page + 1 : 1;
 
             ApList = mApList.Page(page, PAGE_SIZE).ToList();
             // The extra entry is always last, so its index equals the number of SSIDs shown on the
             // page.
-            ApList.Add(new SSID { ssid = "その他" });
+            ApList.Add(new SSID { category = SSIDCategory.ANOTHER, ssid = "その他" });
 
-            RaisePropertyChanged("apList");
+            RaisePropertyChanged("ApList");
         }
         private List<SSID> _ApList;
         public List<SSID> ApList
@@ -63,7 +63,7 @@ namespace MileRa.ViewModels.ClassicSetup
                 if (_ApList == value)
                     return;
                 _ApList = value;
-                RaisePropertyChanged("apList");
+                RaisePropertyChanged("ApList");
             }
         }
         #region BtnScrollCommand
