@@ -285,11 +285,11 @@ namespace MileRa.Tests
                 Assert.Contains("message:回線に接続できません", File.ReadAllLines(diagnose));
                 Assert.Contains("mac:02:00:00:00:00:09", File.ReadAllLines(diagnose));
 
-                // Fixed IP goes with its addresses; a changed key goes.
+                // Fixed IP goes with its addresses; a changed key goes. No error: on to the reboot page.
                 var inf = new WanNetwork { ip = IPAddress.Parse("203.0.113.10"), subnetmask = IPAddress.Parse("255.255.255.0"), gateway = IPAddress.Parse("203.0.113.1"), dns1 = IPAddress.Parse("203.0.113.2") };
-                sent = Upload(ui, new WanNotValid("WAN の設定が正しくありません"), t => { t.type = WanType.STATIC; t.inf = inf; t.key = new LicenseKey { key = "no-such-key" }; }, out c);
+                sent = Upload(ui, null, t => { t.type = WanType.STATIC; t.inf = inf; t.key = new LicenseKey { key = "no-such-key" }; }, out c);
                 Assert.Equal(new object[] { WanType.STATIC, inf, "no-such-key", null }, new object[] { sent.type, sent.inf, sent.key.key, sent.ap });
-                Assert.Equal(PageType.Easy_UploadError, c.current);
+                Assert.Equal(new[] { PageType.Easy_UploadReboot.ToString(), "" }, new[] { c.current.ToString(), c.dialogMsg });
 
                 // Access-point mode sends no WAN settings; a refused account is critical.
                 sent = Upload(ui, new UserNotValid("ユーザー名が違います"), t => { t.mode = Mode.AP; t.pppoe = new PPPoE { user = "x", pass = "y" }; }, out c);
