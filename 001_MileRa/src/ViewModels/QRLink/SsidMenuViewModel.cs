@@ -137,6 +137,7 @@ namespace MileRa.ViewModels.QRLink
             if (needShowLoginDialog)
             {
                 needShowLoginDialog = false;
+                context.SuccessFlag = false;
                 LoginViewModel vm = new LoginViewModel(context);
                 vm.Open();
 
