@@ -12,8 +12,8 @@ namespace MileRa.Tests
 {
     /// <summary>
     /// Plays the UI thread for the view models: BackgroundWorker completions and command updates are
-    /// posted here and run on the test thread by Pump. Steps that reach a window (MainWindowViewModel
-    /// can't be created on Mono) throw; Pump records those exceptions in Errors and goes on.
+    /// posted here and run on the test thread by Pump, which records a step's exception in Errors and
+    /// goes on.
     /// </summary>
     public sealed class UiThread : SynchronizationContext, IDisposable
     {
@@ -47,24 +47,16 @@ namespace MileRa.Tests
                 var left = timeoutMs - (int)watch.ElapsedMilliseconds;
                 KeyValuePair<SendOrPostCallback, object> item;
                 if (left <= 0 || !queue.TryTake(out item, left)) return done();
-                Run(() => item.Key(item.Value));
+                try
+                {
+                    item.Key(item.Value);
+                }
+                catch (Exception e)
+                {
+                    Errors.Add(e);
+                }
             }
             return true;
-        }
-
-        /// <summary>
-        /// Runs an action as the UI would, recording the exception of a step that reaches a window.
-        /// </summary>
-        public void Run(Action action)
-        {
-            try
-            {
-                action();
-            }
-            catch (Exception e)
-            {
-                Errors.Add(e);
-            }
         }
 
         public void Dispose()
