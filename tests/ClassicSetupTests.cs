@@ -98,6 +98,22 @@ namespace MileRa.Tests
         }
 
         [Fact]
+        public void ModePage_AFailedWanReadGoesToSplash_NotOnWithAnEarlierDetail()
+        {
+            using (var ui = new UiThread())
+            {
+                var c = new Context(null);
+                var page = ModePage(c, ui);
+                c.session.router.detail = new RouterDetail { type = WanType.PPPOE }; // read earlier
+                // The login check passes, then the router forgets it and its password changes: reading the WAN info is refused.
+                stand.Log = new EasySetupTests.After("/login", () => { stand.State.Sessions.Clear(); stand.State.Pass = "pw2"; });
+                page.SetRouterMode();
+                Assert.True(ui.Pump(() => c.current != PageType.Classic_SelectRouterMode));
+                Assert.Equal(PageType.Splash, c.current);
+            }
+        }
+
+        [Fact]
         public void WanStatic_ChecksFormatSameSubnetAndOptionalDns2()
         {
             var c = new Context(null);
@@ -155,6 +171,7 @@ namespace MileRa.Tests
             var sta = c.session.temp.sta.ssid;
             Assert.Equal(new object[] { SSIDCategory.ANOTHER, "upstream", Band.Frequency_5G, EncryptionType.None }, new object[] { sta.category, sta.ssid, sta.band, sta.type });
             Assert.Equal(PageType.Classic_AccountLanSSID, c.current);
+            Assert.False(new LanSsidViewModel(new Context(null)).Save()); // no station SSID to store
         }
 
         static SSID Main(Band band, string ssid)

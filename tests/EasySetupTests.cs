@@ -91,7 +91,7 @@ namespace MileRa.Tests
         /// Runs one action on the stand-in's thread right after it answers a request whose path holds
         /// the given text, before the answer is sent.
         /// </summary>
-        sealed class After : StringWriter
+        internal sealed class After : StringWriter
         {
             readonly string path;
             Action action;
@@ -149,6 +149,19 @@ namespace MileRa.Tests
                 }
             };
             return c;
+        }
+
+        [Fact]
+        public void GuestPage_MainSsidsAlikeButGuestsNot_Keeps5GHzGuest()
+        {
+            var c = new Context(null);
+            c.session.router = new Router { detail = new RouterDetail { ap = new AccessPoint { available5g = true, ssids = new List<SSID> {
+                Ssid(SSIDCategory.MAIN, Band.Frequency_2G, "home"), Ssid(SSIDCategory.MAIN, Band.Frequency_5G, "home"),
+                Ssid(SSIDCategory.GUEST, Band.Frequency_2G, "guest"), Ssid(SSIDCategory.GUEST, Band.Frequency_5G, "guest5") } } } };
+            var guest = new AccessPointGuestViewModel(c);
+            Assert.False(guest.checkbox);
+            guest.Next();
+            Assert.Equal("guest5", c.session.temp.ap.ssids.Single(a => a.category == SSIDCategory.GUEST && a.band == Band.Frequency_5G).ssid);
         }
 
         [Fact]

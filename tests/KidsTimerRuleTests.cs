@@ -84,16 +84,35 @@ namespace MileRa.Tests
         }
 
         [Fact]
-        public void FilterDialogMarksTheDevicesFilterByItsPlaceInTheList()
+        public void FilterAndPresetDialogsMarkTheDevicesEntryAndSaveTheLastChoice()
         {
             var context = new Context(null);
-            context.deviceInfo_edit = new Device { recommend = new Recommend { filter = new Filter { id = 21 } } };
-            var filters = new List<Filter> { new Filter { id = 20, name = "SNS" }, new Filter { id = 21, name = "ゲーム" } };
+            context.deviceInfo_edit = new Device { recommend = new Recommend { id = 1, filter = new Filter { id = 21 } } };
+            var filters = new List<Filter> { new Filter { id = 20, name = "SNS" }, new Filter { id = 21, name = "ゲーム" }, new Filter { id = 22, name = "動画" } };
             var dialog = new FilterViewModel(context, filters);
             Assert.Equal(new[] { false, true, false, false, false, false }, dialog.radio);
             dialog.RightButton();
             Assert.Equal("ゲーム", context.deviceInfo_edit.recommend.filter.name);
             Assert.True(context.deviceInfo_edit.recommend.filter.enabled);
+            dialog = new FilterViewModel(context, filters);
+            dialog.listBtn("2");
+            dialog.RightButton();
+            Assert.Equal("動画", context.deviceInfo_edit.recommend.filter.name);
+
+            var presets = new List<Recommend> { new Recommend { id = 0, name = "小学生" }, new Recommend { id = 1, name = "中学生" }, new Recommend { id = 2, name = "高校生" } };
+            var preset = new RecommendViewModel(context, presets); // 中学生 marked
+            preset.listBtn("2");
+            preset.RightButton();
+            Assert.Equal("高校生", context.deviceInfo_edit.recommend.name);
+        }
+
+        [Fact]
+        public void DeviceListScrollsBeforeAnyFetch()
+        {
+            var context = new Context(null) { current = PageType.KidsTimer2_DeviceList };
+            var list = new DeviceListViewModel(context); // no router: nothing is fetched
+            list.BtnScroll();
+            Assert.Null(list.Device1.Name);
         }
     }
 }

@@ -123,6 +123,13 @@ namespace MileRa.Tests
                 Assert.Equal(new[] { "はなこのVita", "リビングのWii", null, null, null }, Names(list));
                 Assert.Equal("通信禁止", list.Device2.Time);
 
+                // From the prohibited tab the Wii is put back on the timer by its button alone.
+                var enable = new ChangeManageViewModel(context, context.router.api.getDeviceList("AA:BB:CC:00:00:03")[0]);
+                enable.btnEnable();
+                enable.RightButton();
+                Assert.True(ui.Pump(() => { lock (State) return !State.Devices[2].status.removed; }));
+                lock (State) Assert.True(State.Devices[2].recommend.timer.timerEnabled && State.Devices[2].recommend.timer.scheduleEnabled);
+
                 var menu = new MenuViewModel(context);
                 Assert.Equal("http://" + context.router.ip, menu.RouterUrl);
                 menu.AddNewDev();
@@ -208,6 +215,28 @@ namespace MileRa.Tests
         }
 
         [Fact]
+        public void IOSPageWaitsOnAfterAFailedReadAndStopsWhenLeft()
+        {
+            using (var ui = new UiThread())
+            {
+                LogIn(ui);
+                new AddDeviceViewModel(context).iOS();
+                new SetupViewModel(context);
+                lock (State) { State.Sessions.Clear(); State.Pass = "changed"; } // the router refuses the next read
+                var logins = Requests("login");
+                Assert.True(Wait(ui, () => Requests("login") > logins));
+                Assert.False(Wait(ui, () => ui.Errors.Count > 0 || context.current != PageType.KidsTimer2_Setup, 1000));
+
+                lock (State) State.Pass = "pw";
+                context.next(PageType.KidsTimer2_AddDevice); // the user leaves before any device joins
+                var reads = Requests("getinfo");
+                Assert.True(Wait(ui, () => Requests("getinfo") > reads));
+                Assert.False(Wait(ui, () => context.current != PageType.KidsTimer2_AddDevice, 1000));
+                Assert.Empty(ui.Errors);
+            }
+        }
+
+        [Fact]
         public void LicenceKeyIsRefusedByTheRouter()
         {
             using (var ui = new UiThread())
@@ -255,7 +284,12 @@ namespace MileRa.Tests
         {
             using (var ui = new UiThread())
             {
-                var info = OpenDevice(ui, LogIn(ui), "0");
+                lock (State) State.AddDevice("AA:BB:CC:00:00:20", "Other", "新しい機器", "", 0, "0:00", null, false).recommend = null;
+                var list = LogIn(ui);
+                context.deviceInfo = new Device { id = "AA:BB:CC:00:00:20" };
+                new DeviceInfoViewModel(context).InfoSave(); // no preset attached, nothing changed: "変更がありません。"
+
+                var info = OpenDevice(ui, list, "0");
                 info.timerToggle = false;
                 Assert.Equal("ユーザーカスタマイズ", info.recommend);
                 info.timerToggle = true;
@@ -264,9 +298,11 @@ namespace MileRa.Tests
                 info.InfoSave(); // "変更がありません。"
                 Assert.False(ui.Pump(() => Requests("updateinfo") > 0, 1000));
 
+                info.timerToggle = false;
                 new TimerViewModel(context) { hour = "3" }.RightButton();
                 info.timerBtn();
-                Assert.Equal("ユーザーカスタマイズ", info.recommend);
+                Assert.Equal(new[] { "無制限", "ユーザーカスタマイズ" }, new[] { info.timer, info.recommend }); // the timer is still off
+                info.timerToggle = true;
                 info.InfoSave();
                 Assert.True(ui.Pump(() => State.Devices[0].recommend.timer.limit == "3:00"));
                 lock (State) Assert.Equal(new object[] { "3DS", -1 }, new object[] { State.Devices[0].type, State.Devices[0].recommend.id });

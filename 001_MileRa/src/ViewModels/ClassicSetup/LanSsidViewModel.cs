@@ -70,7 +70,9 @@ namespace MileRa.ViewModels.ClassicSetup
 		override public bool Save()
 		{
 			// apInfo is the object read from temp.sta, so these writes change it in place before
-			// it is stored back.
+			// it is stored back. When Initialize returned early there is nothing to store.
+			if (apInfo == null)
+			{ return false; }
 			apInfo.ssid = this.SSID;
 			apInfo.type = EncryptionTypeHelper.parse(this._EncType);
 			apInfo.band = BandHelper.parse(this.Band);

@@ -51,6 +51,7 @@ namespace MileRa.ViewModels.ClassicSetup
                     var dlg = new PopupViewModel(this.context, PopupViewModel.Level.WARN, "ルータが見つかりませんでした。");
                     dlg.Open();
                     context.next(PageType.Top_SelectRouter);
+                    return;
                 }
 
                 this.resource.Footer.PrevPage = PageType.Top_SelectSetupMode;
@@ -278,6 +279,7 @@ namespace MileRa.ViewModels.ClassicSetup
             XLog.d("checkLogin");
             context.SuccessFlag = false;
             error = "";
+            needShowLoginDialog = false;
             try
             {
                 // Prepare runs only while the API is not yet ready.
@@ -409,12 +411,18 @@ namespace MileRa.ViewModels.ClassicSetup
 
         /// <summary>
         /// Picks the next page by mode; router mode follows the WAN type read from the device.
-        /// Router mode with no detail stays on this page, and an unlisted WAN type leaves NextPage
-        /// as it was.
+        /// A failed WAN read or scan shows a popup and returns to the splash page. Router mode
+        /// with no detail stays on this page, and an unlisted WAN type leaves NextPage as it was.
         /// </summary>
         public void DoNext()
         {
             this.dlg.Close();
+            if (!StringUtil.IsEmpty(error))
+            {
+                new PopupViewModel(this.context, PopupViewModel.Level.ERROR, "エラーが発生しました。").Open();
+                this.context.next(PageType.Splash);
+                return;
+            }
             if (router == null)
             {
                 return;

@@ -67,9 +67,9 @@ namespace MileRa.ViewModels.EasySetup
 
 			SSID m5g = getMain5g(router, temp);
 			SSID g5g = getGuest5g(router, temp);
-			// A 5G main identical to 2.4G, or both missing, turns on the shared option and skips
-			// loading the 5G fields.
-			if( isSameSSID( m2g, m5g ) == true)
+			// When both the main and the guest 5G entries equal 2.4G (or both are missing), the
+			// shared option turns on and the 5G fields are not loaded, as on the main page.
+			if( isSameSSID( m2g, m5g ) == true && isSameSSID( g2g, g5g ) == true)
 			{
 				checkbox = true;
 			}

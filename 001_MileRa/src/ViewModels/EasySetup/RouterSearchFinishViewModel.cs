@@ -133,6 +133,7 @@ namespace MileRa.ViewModels.EasySetup {
             }
             // Any other failure shows a popup and returns to the splash page.
             if (StringUtil.IsEmpty(error) == false) {
+                progressdlg.Close();
                 PopupViewModel popup = new PopupViewModel(context, PopupViewModel.Level.ERROR, "エラーが発生しました。");
                 popup.Open();
                 context.next(PageType.Splash);

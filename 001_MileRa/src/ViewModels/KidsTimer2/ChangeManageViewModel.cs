@@ -116,6 +116,7 @@ namespace MileRa.ViewModels.KidsTimer2 {
         }
         public void btnEnable() {
             enable = true;
+            free = disable = false;
         }
 
         private ViewModelCommand _btnFreeCommand;
@@ -129,6 +130,7 @@ namespace MileRa.ViewModels.KidsTimer2 {
         }
         public void btnFree() {
             free = true;
+            enable = disable = false;
         }
         
         private ViewModelCommand _btnDisableCommand;
@@ -142,6 +144,7 @@ namespace MileRa.ViewModels.KidsTimer2 {
         }
         public void btnDisable() {
             disable = true;
+            enable = free = false;
         }
 
         private bool _enable;

@@ -300,8 +300,9 @@ namespace MileRa.ViewModels.KidsTimer2
         private bool diffRecommend(Apis.ApiValues.Recommend d)
         {
             // Despite the name, this returns true when both are equal. The recommend id and names
-            // are not compared, so an id of -1 alone still counts as equal. Filter and timer must
-            // be non-null on both sides.
+            // are not compared, so an id of -1 alone still counts as equal. A missing recommend
+            // equals only a missing one; otherwise filter and timer must be non-null on both sides.
+            if (device_edit.recommend == null || d == null) return device_edit.recommend == d;
             if (!device_edit.recommend.filter.id.Equals(d.filter.id)) return false;
             if (!device_edit.recommend.filter.enabled.Equals(d.filter.enabled)) return false;
             if (!device_edit.recommend.timer.limit.Equals(d.timer.limit)) return false;
@@ -755,8 +756,9 @@ namespace MileRa.ViewModels.KidsTimer2
         {
             TimerViewModel model = new TimerViewModel(context);
             model.Open();
-            timer = FormatForDisplay.getDisTimer(device_edit.recommend.timer.limit);
-            // The limit takes part in diffRecommend, so the custom marker is recomputed.
+            // The timer text is refreshed from device_edit, honouring the toggle. The limit takes
+            // part in diffRecommend, so the custom marker is recomputed.
+            setTimer();
             setUserCustom();
         }
 

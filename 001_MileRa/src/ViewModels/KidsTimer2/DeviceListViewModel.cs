@@ -41,7 +41,7 @@ namespace MileRa.ViewModels.KidsTimer2
         /// to Device5 index 0 to 4 directly.
         /// </summary>
         private List<Device> displaying_device = new List<Device>();
-        private List<Device> devicelist;
+        private List<Device> devicelist = new List<Device>();
 
         private int page = 1;
         private string error;

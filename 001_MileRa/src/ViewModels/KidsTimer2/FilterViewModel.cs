@@ -79,8 +79,8 @@ namespace MileRa.ViewModels.KidsTimer2
         }
         public void listBtn(string parameter)
         {
-            // Only the chosen slot is set here, and getSelected takes the lowest slot that is
-            // true.
+            // The other slots are cleared, so getSelected finds the chosen one.
+            System.Array.Clear(radio, 0, radio.Length);
             radio[parameter.ToInt()] = true;
             RaisePropertyChanged("radio");
         }

@@ -35,8 +35,9 @@ namespace MileRa.ViewModels.KidsTimer2 {
 		}
 		
 		public void listBtn(string parameter) {
-			// The parameter is a list position, 0 to 5. Setting an element raises no change by
-			// itself, so "radio" is raised by name.
+			// The parameter is a list position, 0 to 5. Only the chosen flag stays set. Setting an
+			// element raises no change by itself, so "radio" is raised by name.
+			System.Array.Clear(radio, 0, radio.Length);
 			radio[StringUtil.ToInt(parameter)] = true;
 			RaisePropertyChanged("radio");
 		}

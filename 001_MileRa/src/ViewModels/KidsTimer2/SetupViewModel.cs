@@ -50,6 +50,8 @@ namespace MileRa.ViewModels.KidsTimer2 {
 		private int currentDevNum = -1;
 
 		private void getInfo() {
+			// A failed read leaves null, so no stale list is compared.
+			allDevices = null;
 			try {
 				if (this.router == null) return;
 				allDevices =  this.api.getDeviceList(null);
@@ -58,9 +60,11 @@ namespace MileRa.ViewModels.KidsTimer2 {
 			}
 		}
 		private void getInfoFinish() {
-			int i = allDevices.Count;
+			// A failed read counts as no change.
+			int i = allDevices == null ? currentDevNum : allDevices.Count;
 			// Polling goes on only while Setup is the current page and the count equals the
-			// baseline. Any change in count, up or down, stops the timer and moves on.
+			// baseline. Any change in count, up or down, stops the timer and moves on. Leaving the
+			// page with the count unchanged ends polling without moving on.
 			if (currentDevNum == -1 || i == currentDevNum) {
 				//デバイス追加前
 				if (context.current == PageType.KidsTimer2_Setup) {
@@ -69,6 +73,7 @@ namespace MileRa.ViewModels.KidsTimer2 {
 					setTimer();
 					return;
 				}
+				return;
 			}
 			//デバイスの数が一つでも増えたら終了
 			TimerStop();
