@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using MileRa.Apis;
+using MileRa.Utility;
 using RestSharp;
 using Xunit;
 using static MileRa.Apis.ApiValues;
@@ -41,6 +42,9 @@ namespace MileRa.Tests
             Assert.Equal(SSIDCategory.GUEST, SSIDCategoryHelper.parse(SSIDCategoryHelper.name(SSIDCategory.GUEST)));
             Assert.Equal(WPSStatus.COMPLETE, WPSStatusHelper.parse("COMPLETE"));
             Assert.Equal(WPSStatus.IDLE, WPSStatusHelper.parse("what"));
+
+            Assert.Equal(new bool?[] { null, null, false, true }, new[] { "", "yes", "0", "1" }.Select(a => a.ToBoolNull()));
+            Assert.True(((byte[])null).IsNullOrEmpty());
         }
 
         static Dictionary<string, string> Params(RouterDetail detail)

@@ -61,7 +61,8 @@ namespace MileRa.Utility {
         /// <param name="str"></param>
         /// <returns></returns>
         public static bool? ToBoolNull(this string str) {
-            return ToBoolNull(str, false);
+            // With a null default, missing or non-numeric text comes back as null rather than false.
+            return ToBoolNull(str, null);
         }
 
         /// <summary>
@@ -486,9 +487,9 @@ namespace MileRa.Utility {
         }
 
         public static bool IsNullOrEmpty(this byte[] bytes) {
-            // This is true only for a zero-length array; a buffer of NUL bytes decodes to a
+            // This is true only for null or a zero-length array; a buffer of NUL bytes decodes to a
             // non-empty string.
-            return String.IsNullOrEmpty(Encoding.ASCII.GetString(bytes));
+            return bytes == null || String.IsNullOrEmpty(Encoding.ASCII.GetString(bytes));
         }
 
         public static bool IsRegexMatch(this string str, string pattern) {

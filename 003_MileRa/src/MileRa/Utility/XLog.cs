@@ -144,7 +144,11 @@ namespace MileRa.Utility
         /// <param name="ex"></param>
         public static void OutputError(Exception ex)
         {
-            e("Exception", ex);
+            // Logged here rather than through e, so that frame 2 is the caller of OutputError.
+            lock (logger)
+            {
+                logger.Error(string.Format("\"{0}\",{1}", GetMethodInfo(), "Exception" + Environment.NewLine + ex.StackTrace));
+            }
         }
 
         /// <summary>
