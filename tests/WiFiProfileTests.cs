@@ -28,6 +28,10 @@ namespace MileRa.Tests
             wifi.connect(Ssid("cafe", EncryptionType.WEP));
             Assert.True(wifi.connected(Ssid("cafe", EncryptionType.WEP)));
             Assert.True(wifi.canWiFiUsed());
+
+            Assert.Throws<WiFiCannnotUse>(() => wifi.connect(Ssid("", EncryptionType.WPA2_AES))); // no profile, no connection
+            wifi.connect(new SSID { category = SSIDCategory.MAIN, ssid = "open-net", type = EncryptionType.None }); // no password
+            Assert.True(wifi.connected(Ssid("open-net", EncryptionType.None)));
         }
     }
 }

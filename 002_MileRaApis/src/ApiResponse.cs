@@ -399,7 +399,7 @@ namespace MileRa.Apis
         public static void WriteDiagnoseError(string mac, string errMsg)
         {
             XLog.i("errMsg :" + errMsg);
-            var code = parseErrorCode(errMsg);
+            var code = StringUtil.IsEmpty(errMsg) ? null : parseErrorCode(errMsg);
             if (!StringUtil.IsEmpty(errMsg) && code != null)
             {
                 var diagFile = PathUtil.CombineApplicationPath(ApiValues.DiagnoseErrorFile);

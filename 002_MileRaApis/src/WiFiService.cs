@@ -58,7 +58,7 @@ namespace MileRa.Apis
                 WlanClient.WlanInterface inf = WiFiService.GetWiFiInterface();
 
                 WiFiService.SetProfile(ssid, inf);
-                WiFiService.Connect(ssid, inf);
+                if (!WiFiService.Connect(ssid, inf)) throw new WiFiCannotConnect(ssid.ssid);
             }
             catch(Exception e)
             {
@@ -94,7 +94,7 @@ namespace MileRa.Apis
                     ret.AddRange(ss);
                 });
 
-                ret.Distinct();
+                ret = ret.Distinct().ToList();
             }
             catch (Exception e)
             {
@@ -263,7 +263,7 @@ namespace MileRa.Apis
                 case ApiValues.EncryptionType.None:
                     authXml = "open";
                     encryptXml = "none";
-                    break;
+                    return getProfileXmlOpen(ssid);
                 case ApiValues.EncryptionType.WEP:
                     authXml = "shared";
                     encryptXml = "WEP";
@@ -295,6 +295,12 @@ namespace MileRa.Apis
             {
                 return string.Format(@"<?xml version=""1.0"" encoding=""US-ASCII""?><WLANProfile xmlns=""http://www.microsoft.com/networking/WLAN/profile/v1""><name>{0}</name><SSIDConfig><SSID><name>{0}</name></SSID></SSIDConfig><connectionType>ESS</connectionType><connectionMode>auto</connectionMode><autoSwitch>false</autoSwitch><MSM><security><authEncryption><authentication>{1}</authentication><encryption>{2}</encryption><useOneX>false</useOneX></authEncryption><sharedKey><keyType>passPhrase</keyType><protected>false</protected><keyMaterial>{3}</keyMaterial></sharedKey></security></MSM></WLANProfile>", ssid_e, authXml, encryptXml, pass_e);
             }
+        }
+        static string getProfileXmlOpen(ApiValues.SSID ssid)
+        {
+            // An open network has no key, so the profile carries no sharedKey block.
+            string ssid_e = System.Security.SecurityElement.Escape(ssid.ssid);
+            return string.Format(@"<?xml version=""1.0""?><WLANProfile xmlns=""http://www.microsoft.com/networking/WLAN/profile/v1""><name>{0}</name><SSIDConfig><SSID><name>{0}</name></SSID></SSIDConfig><connectionType>ESS</connectionType><connectionMode>auto</connectionMode><autoSwitch>false</autoSwitch><MSM><security><authEncryption><authentication>open</authentication><encryption>none</encryption><useOneX>false</useOneX></authEncryption></security></MSM></WLANProfile>", ssid_e);
         }
         static string getProfileXmlWEP(ApiValues.SSID ssid)
         {
