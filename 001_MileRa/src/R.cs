@@ -846,7 +846,7 @@ namespace MileRa
                 Header = new HeaderSpec()
                 {
                     Text = "ルーターと接続しています。",
-                    Image = ICON_PATH_CLASSIC
+                    Image = ICON_PATH_EASY
                 },
                 Footer = new FooterSpec()
                 {
@@ -978,7 +978,7 @@ namespace MileRa
                 Footer = new FooterSpec()
                 {
                     IsLeftBackBtnVisible = true,
-                    PrevPage = PageType.Classic_SelectAP,
+                    PrevPage = PageType.Classic_LanSsid,
                     IsRightNextBtnVisible = true,
                     NextPage = PageType.Classic_ConfirmLanSsid
                 }
@@ -1366,7 +1366,7 @@ namespace MileRa
                 Footer = new FooterSpec()
                 {
                     IsLeftBackBtnVisible = true,
-                    PrevPage = PageType.Classic_RouterSearchFinish,
+                    PrevPage = PageType.Classic_SelectRouterMode,
                     IsCenterManualBtnVisible = true,
                     AnotherPage = PageType.Classic_SelectWanType,
                     IsRightNextBtnVisible = true,

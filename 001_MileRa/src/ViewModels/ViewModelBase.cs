@@ -156,10 +156,10 @@ namespace MileRa.ViewModels {
         /// first true. It sleeps interval only between attempts. For example, retryCount 3 and
         /// interval 2000 allow at most 3 calls and about 4000 ms of sleep. If every attempt returns
         /// false, completeFunc still runs. With retryCount 0, workFunc is never called. _worker
-        /// holds only the most recent worker.
+        /// holds only the most recent worker, and only that worker's completion clears it.
         /// </summary>
         protected void Do(Func<int,bool> workFunc, Action completeFunc,int retryCount,long interval) {
-            _worker = new BackgroundWorker();
+            var worker = _worker = new BackgroundWorker();
             _worker.WorkerSupportsCancellation = true;
 
             _worker.DoWork += (sender, e) => {
@@ -198,7 +198,7 @@ namespace MileRa.ViewModels {
                 } else {
                     completeFunc();
                 }
-                _worker = null;
+                if (_worker == worker) _worker = null;
             };
 
             _worker.RunWorkerAsync();
@@ -393,7 +393,7 @@ namespace MileRa.ViewModels {
         public ViewModelCommand SkipGuestCommand {
             get {
                 if (_SkipGuestCommand == null)
-                    _SkipGuestCommand = new ViewModelCommand(SkipGuest, CanNext);
+                    _SkipGuestCommand = new ViewModelCommand(SkipGuest, CanSkipGuest);
 
                 return _SkipGuestCommand;
             }

@@ -167,7 +167,7 @@ namespace MileRa.ViewModels.KidsTimer2
                 if (_RouterUrl == value)
                     return;
                 _RouterUrl = value;
-                RaisePropertyChanged(RouterUrl);
+                RaisePropertyChanged("RouterUrl");
             }
         }
         #endregion
@@ -184,7 +184,7 @@ namespace MileRa.ViewModels.KidsTimer2
                 if (_SytemexSupportUrl == value)
                     return;
                 _SytemexSupportUrl = value;
-                RaisePropertyChanged(SytemexSupportUrl);
+                RaisePropertyChanged("SytemexSupportUrl");
             }
         }
         #endregion

@@ -291,7 +291,7 @@ namespace MileRa.ViewModels.QRLink
 
             if (StringUtil.IsNullOrEmpty(ssid.pass))
             {
-                return QRLinkError.NULL_OR_EMPTY;
+                return QRLinkError.PASS_TYPE_NONE;
             }
 
 

@@ -233,7 +233,7 @@ namespace MileRa.ViewModels.Setup
 			string error = null;
 			checkGuest2gPass();
 			checkGuest5gSSID();
-			if ( _Main2gSSID == _Guest2gSSID )
+			if ( isEqualSSID( _Main2gSSID, _Guest2gSSID ) )
 			{
 				error = "メインのSSID(2.4G)とゲストのSSID(2.4G)が同じです";
 			}

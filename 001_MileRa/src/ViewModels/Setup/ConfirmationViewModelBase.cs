@@ -15,7 +15,7 @@ namespace MileRa.ViewModels.Setup
 
         private string _Label1;
 
-        public string setNotPPPoE { get { return _setNotPPPoE; } set { if (_setNotPPPoE == value) return; _setNotPPPoE = value; RaisePropertyChanged("isNotPPPoE"); } }
+        public string setNotPPPoE { get { return _setNotPPPoE; } set { if (_setNotPPPoE == value) return; _setNotPPPoE = value; RaisePropertyChanged("setNotPPPoE"); } }
         /// <summary>
         /// Holds a Visibility name as a string ("Visible" or "Hidden") for the view to bind to.
         /// </summary>

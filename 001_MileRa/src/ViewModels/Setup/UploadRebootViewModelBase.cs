@@ -49,8 +49,8 @@ namespace MileRa.ViewModels.Setup
         public void CountDownTimer()
         {
             // Each tick re-registers and restarts the one-second timer, so sec falls 120, 119, …
-            // 0. At zero, Do runs an empty job only to open the progress dialog as its completion
-            // step.
+            // 0. At zero the progress dialog opens at once, so a PageNext that runs later closes
+            // it.
             if (_sec > 0)
             {
                 TimerStop();
@@ -61,7 +61,7 @@ namespace MileRa.ViewModels.Setup
             }
             else
             {
-                Do(() => { }, OpenWaitRebootProgressDialog);
+                OpenWaitRebootProgressDialog();
             }
         }
 

@@ -14,8 +14,8 @@ namespace MileRa.ViewModels.Setup
     public class UploadViewModelBase : ViewModelBase
     {
         /// <summary>
-        /// Severity buckets, reset at the start of each DoSetup. The finally block there reports
-        /// the most severe non-empty one.
+        /// Severity buckets, reset at the start of each DoUpload. The finally block in DoSetup
+        /// reports the most severe non-empty one.
         /// </summary>
         protected String criticalError = "";
         protected String error = "";
@@ -95,6 +95,11 @@ namespace MileRa.ViewModels.Setup
         
         private void DoUpload()
         {
+            // Reset so that a repeated upload does not report messages from an earlier run.
+            criticalError = "";
+            error = "";
+            warn = "";
+
             //無線接続を行う
             try
             {
@@ -138,13 +143,10 @@ namespace MileRa.ViewModels.Setup
 
         private void DoSetup()
         {
-            // Reset so that a repeated setup does not report messages from an earlier run.
-            criticalError = "";
-            error = "";
-            warn = "";
-
             try
             {
+                // A failed connection in DoUpload is reported instead of setting up.
+                if (error != "") return;
                 router.api.setup(info);
 
                 // Wi-Fi profiles are updated only when setup returned without throwing and the
