@@ -111,10 +111,10 @@ namespace MileRa.Tests
                 Assert.Equal(new[] { "はなこのVita", null, null, null, null }, Names(list));
                 Assert.Equal("無制限", list.Device1.Time);
 
-                // ChangeManage: the Vita is prohibited (the view's radio group clears the tab's preset).
+                // ChangeManage: the Vita is prohibited.
                 var manage = new ChangeManageViewModel(context, context.router.api.getDeviceList("AA:BB:CC:00:00:02")[0]);
                 Assert.True(manage.free);
-                manage.free = false; manage.disable = true; manage.btnDisable();
+                manage.btnDisable();
                 manage.RightButton();
                 Assert.True(ui.Pump(() => State.Devices[1].status.removed));
                 list.ChangeManage("AA:BB:CC:00:00:02"); // its dialog was answered above; then the list reloads
@@ -151,7 +151,7 @@ namespace MileRa.Tests
                 Assert.False(info.filterBtnCommand.CanExecute(null)); // the filter dialog needs a licence
 
                 var preset = new RecommendViewModel(context, context.router.api.getRecommend());
-                preset.radio[0] = false; preset.radio[1] = true; preset.listBtn("1");
+                preset.listBtn("1");
                 preset.RightButton();
                 info.recomendBtn();
                 Assert.True(ui.Pump(() => info.recommend == "中学生"));
