@@ -289,9 +289,9 @@ namespace MileRa.Apis
     }
     public static class ApiResponseUtils
     {
-        public static ApiValues.Router toValues(this global::MileRa.Apis.ApiResponse.RouterInfo res)
+        public static ApiValues.Router toValues(this ApiResponse.RouterInfo res)
         {
-            List<ApiValues.Mode> s = (from a in res.selectableModes select ApiValues.ModeHelper.parse(a)).ToList<ApiValues.Mode>();
+            List<ApiValues.Mode> selectable = (from a in res.selectableModes select ApiValues.ModeHelper.parse(a)).ToList();
             IPAddress address = IPAddress.Parse(res.ip);
             return new ApiValues.Router()
             {
@@ -300,13 +300,13 @@ namespace MileRa.Apis
                 mac = res.mac,
                 ip = address,
                 current = ApiValues.ModeHelper.parse(res.currentMode),
-                selectable = s,
+                selectable = selectable,
                 availablep2p = res.availablep2p,
                 wpsstatus = res.wpsstatus,
                 api = new ApiService(new ApiServer(address)),
             };
         }
-        public static ApiValues.RouterDetail toValues(this global::MileRa.Apis.ApiResponse.WanInfo res)
+        public static ApiValues.RouterDetail toValues(this ApiResponse.WanInfo res)
         {
             ApiValues.Mode mode = ApiValues.ModeHelper.parse(res.wan.mode);
             ApiValues.WanType wanType = ApiValues.WanTypeHelper.parse(res.wan.type);
@@ -326,7 +326,7 @@ namespace MileRa.Apis
                 key = key
             };
         }
-        public static ApiValues.AccessPoint toValues(this global::MileRa.Apis.ApiResponse.Ssids ssids)
+        public static ApiValues.AccessPoint toValues(this ApiResponse.Ssids ssids)
         {
             ApiValues.AccessPoint accessPoint = new ApiValues.AccessPoint()
             {
@@ -351,7 +351,7 @@ namespace MileRa.Apis
             }
             return accessPoint;
         }
-        public static ApiValues.SSID toValues(this ApiValues.SSIDCategory c, ApiValues.Band b, global::MileRa.Apis.ApiResponse.Ssid ssid)
+        public static ApiValues.SSID toValues(this ApiValues.SSIDCategory c, ApiValues.Band b, ApiResponse.Ssid ssid)
         {
             return new ApiValues.SSID()
             {
@@ -363,9 +363,9 @@ namespace MileRa.Apis
             };
         }
 
-        public static ApiValues.WanNetwork toValues(this global::MileRa.Apis.ApiResponse.Wan wan)
+        public static ApiValues.WanNetwork toValues(this ApiResponse.Wan wan)
         {
-            var wannet = new ApiValues.WanNetwork()
+            return new ApiValues.WanNetwork()
             {
                 ip = StringUtil.ToIPAddress(wan.ip),
                 subnetmask = StringUtil.ToIPAddress(wan.subnetmask),
@@ -373,11 +373,9 @@ namespace MileRa.Apis
                 dns1 = StringUtil.ToIPAddress(wan.dns1),
                 dns2 = StringUtil.ToIPAddress(wan.dns2)
             };
-
-            return wannet;
         }
 
-        public static ApiValues.PPPoE toValues(this global::MileRa.Apis.ApiResponse.Wan wan, ApiValues.WanType wanType)
+        public static ApiValues.PPPoE toValues(this ApiResponse.Wan wan, ApiValues.WanType wanType)
         {
             if (wanType != ApiValues.WanType.PPPOE)
             {
@@ -385,7 +383,7 @@ namespace MileRa.Apis
             }
             return new ApiValues.PPPoE() { user = wan.user ?? "", pass = wan.pass ?? "" };
         }
-        public static ApiValues.SSID toValues(this global::MileRa.Apis.ApiResponse.Ssid a)
+        public static ApiValues.SSID toValues(this ApiResponse.Ssid a)
         {
             return new ApiValues.SSID()
             {

@@ -31,7 +31,7 @@ namespace MileRa.Apis
                 String name = p.Name ?? "";
                 bool secret = name.IndexOf("pass", StringComparison.OrdinalIgnoreCase) >= 0
                     || name.IndexOf("key", StringComparison.OrdinalIgnoreCase) >= 0;
-                str += p.Name + ":" + (secret ? (object)"****" : p.Value);
+                str += p.Name + ":" + (secret ? "****" : p.Value);
             }
             str += "}";
             XLog.d("request = " + str);

@@ -192,7 +192,6 @@ namespace MileRa.Apis
         }
         public bool connected(ApiValues.SSID ssid)
         {
-            bool rc = false;
             try
             {
                 WlanClient.WlanInterface inf = WiFiService.GetWiFiInterface();
@@ -202,7 +201,7 @@ namespace MileRa.Apis
             {
                 XLog.e(e.Message, e);
             }
-            return rc;
+            return false;
         }
 
         static WlanClient.WlanInterface GetWiFiInterface()
