@@ -43,7 +43,7 @@ namespace MileRa.ViewModels
         public void Open()
         {
             if(context == null) return;
-            context.ShowMessage<PopupViewModel>(this);
+            context.ShowMessage(this);
         }
 
         public override void Close()

@@ -22,7 +22,7 @@ namespace MileRa.ViewModels
         public void Open()
         {
             if(context == null) return;
-            context.ShowProgress<ProgressViewModel>(this);
+            context.ShowProgress(this);
         }
 
         /// <summary>

@@ -124,7 +124,7 @@ namespace MileRa.ViewModels {
         }
         /// <summary>
         /// Stopping before starting resets the countdown. Calls less than TIMER_MILLSEC apart
-        /// therefore run the action only once, 300 ms after the last call. Throws if
+        /// therefore run the action only once, TIMER_MILLSEC after the last call. Throws if
         /// RegisterTimerFunction was never called.
         /// </summary>
         protected void TimerStart() {

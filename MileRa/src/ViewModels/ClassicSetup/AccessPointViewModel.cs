@@ -279,8 +279,8 @@ namespace MileRa.ViewModels.ClassicSetup
         /// </summary>
         private void AutoSSID()
         {
-            Main2gSSID = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 24, 32);
-            Main2gPass = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 20, 26);
+            Main2gSSID = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, RANDOM_SSID_MIN, RANDOM_SSID_MAX);
+            Main2gPass = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, RANDOM_PASS_MIN, RANDOM_PASS_MAX);
             Main2gType = EncryptionTypeHelper.name(ApiValues.EncryptionType.MIXED);
 
             if (Available5g == false)
@@ -292,8 +292,8 @@ namespace MileRa.ViewModels.ClassicSetup
                 return ;
             }
 
-            Main5gSSID = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 24, 32);
-            Main5gPass = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 20, 26);
+            Main5gSSID = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, RANDOM_SSID_MIN, RANDOM_SSID_MAX);
+            Main5gPass = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, RANDOM_PASS_MIN, RANDOM_PASS_MAX);
             Main5gType = EncryptionTypeHelper.name(ApiValues.EncryptionType.MIXED);
 
         }

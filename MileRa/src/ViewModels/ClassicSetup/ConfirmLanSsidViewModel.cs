@@ -37,7 +37,7 @@ namespace MileRa.ViewModels.ClassicSetup {
             if(temp == null) {
                 return;
             }
-            mode = (Apis.ApiValues.Mode)temp.mode;
+            mode = temp.mode;
             if((mode != Mode.CONVERTER) && (mode != Mode.REPEATER)) {
                 return;
             }

@@ -103,8 +103,8 @@ namespace MileRa.ViewModels.EasySetup {
 
         private void AutoSSID() {
 
-            this.Main2gSSID = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 24, 32);
-            this.Main2gPass = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 20, 26);
+            this.Main2gSSID = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, RANDOM_SSID_MIN, RANDOM_SSID_MAX);
+            this.Main2gPass = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, RANDOM_PASS_MIN, RANDOM_PASS_MAX);
             this.Main2gType = EncryptionTypeHelper.name(EncryptionType.WPA2_AES);
             if (Available5g == false) {
                 return;
@@ -115,8 +115,8 @@ namespace MileRa.ViewModels.EasySetup {
             if (checkbox == true) {
                 return;
             }
-            this.Main5gSSID = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 24, 32);
-            this.Main5gPass = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, 20, 26);
+            this.Main5gSSID = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, RANDOM_SSID_MIN, RANDOM_SSID_MAX);
+            this.Main5gPass = RndUtil.GenerateRandomString(TO_USE_RANDOM_SSID_PASS, RANDOM_PASS_MIN, RANDOM_PASS_MAX);
             this.Main5gType = EncryptionTypeHelper.name(EncryptionType.WPA2_AES);
         }
         #endregion

@@ -41,7 +41,7 @@ namespace MileRa.ViewModels.KidsTimer2 {
 
         public void Open() {
             if (context == null) return;
-            context.ShowDialog<ChangeManageViewModel>(this, DialogType.SMALL);
+            context.ShowDialog(this, DialogType.SMALL);
         }
 
         public override void Close() {

@@ -181,9 +181,7 @@ namespace MileRa.ViewModels.KidsTimer2
             if (pageType == PageType.KidsTimer2_DeviceList_unlimited)
                 return "無制限";
 
-            String text = "";
-            text += "残り時間　" + TimeForDisplay(time, "時間");
-            return text;
+            return "残り時間　" + TimeForDisplay(time, "時間");
         }
     }
 }

@@ -51,8 +51,7 @@ namespace MileRa.ViewModels.QRLink
             }
             m_ssids = m_detail.ap.ssids;
 
-            SSID ssid = Find(SSIDCategory.MAIN, Band.Frequency_2G);
-            _Main2g = ssid;
+            _Main2g = Find(SSIDCategory.MAIN, Band.Frequency_2G);
             RaisePropertyChanged("Main2g");
 
             // Without 5 GHz support, _Main5g stays null and Main5g gives a wrapper with every
@@ -61,8 +60,7 @@ namespace MileRa.ViewModels.QRLink
             {
                 return;
             }
-            SSID ssid1 = Find(SSIDCategory.MAIN, Band.Frequency_5G);
-            _Main5g = ssid1;
+            _Main5g = Find(SSIDCategory.MAIN, Band.Frequency_5G);
             RaisePropertyChanged("Main5g");
         }
 
