@@ -300,7 +300,7 @@ namespace MileRa
             };
         }
 
-        internal static Values get(ChangeManageViewModel changeManageView)
+        internal static Values get(ChangeManageViewModel changeManageViewModel)
         {
             return new Values()
             {
@@ -1077,7 +1077,7 @@ namespace MileRa
             };
         }
 
-        internal static Values get(LanSsidViewModel LanSsidViewModel)
+        internal static Values get(LanSsidViewModel lanSsidViewModel)
         {
             return new Values()
             {

@@ -48,8 +48,8 @@ namespace MileRa.ViewModels.ClassicSetup
                 if ( session == null )
                 {
                     XLog.i("No available router found...");
-                    var dlg = new PopupViewModel(this.context, PopupViewModel.Level.WARN, "ルータが見つかりませんでした。");
-                    dlg.Open();
+                    var popup = new PopupViewModel(this.context, PopupViewModel.Level.WARN, "ルータが見つかりませんでした。");
+                    popup.Open();
                     context.next(PageType.Top_SelectRouter);
                     return;
                 }
@@ -67,8 +67,7 @@ namespace MileRa.ViewModels.ClassicSetup
             var modes = router.selectable;
             foreach( var mode in modes )
             {
-                var type = mode;
-                switch( type )
+                switch( mode )
                 {
                 case ApiValues.Mode.ROUTER:
                     RouterModeIsEnabled = true;
@@ -322,8 +321,8 @@ namespace MileRa.ViewModels.ClassicSetup
             {
                 if (needShowLoginDialog)
                 {
-                    var l = new LoginViewModel(context);
-                    l.Open();
+                    var login = new LoginViewModel(context);
+                    login.Open();
                 }
                 if (context.SuccessFlag)
                 {
@@ -352,8 +351,8 @@ namespace MileRa.ViewModels.ClassicSetup
             }
             else
             {
-                var dlg = new PopupViewModel(this.context, PopupViewModel.Level.ERROR, "エラーが発生しました。");
-                dlg.Open();
+                var popup = new PopupViewModel(this.context, PopupViewModel.Level.ERROR, "エラーが発生しました。");
+                popup.Open();
                 this.context.next(PageType.Splash);
             }
         }

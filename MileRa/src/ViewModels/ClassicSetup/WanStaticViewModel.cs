@@ -278,8 +278,8 @@ namespace MileRa.ViewModels.ClassicSetup {
             if (Subnet.ToIPAddress() == null) {
                 return;
             }
-            Boolean x = isAddressSameSubnet(Ip.ToIPAddress(), GateWay.ToIPAddress(), Subnet.ToIPAddress());
-            if (x == false) {
+            Boolean sameSubnet = isAddressSameSubnet(Ip.ToIPAddress(), GateWay.ToIPAddress(), Subnet.ToIPAddress());
+            if (sameSubnet == false) {
                 setError("Network", "IPアドレスとデフォルトゲートウェイが同一ネットワーク上にありません。");
                 return;
             }

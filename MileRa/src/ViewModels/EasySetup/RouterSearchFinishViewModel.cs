@@ -69,8 +69,8 @@ namespace MileRa.ViewModels.EasySetup {
             if (!loginSuccess) {
                 // The login dialog reports its result through context.SuccessFlag, which is why
                 // the flag is seeded above and read back here.
-                LoginViewModel lg = new LoginViewModel(context);
-                lg.Open();
+                LoginViewModel login = new LoginViewModel(context);
+                login.Open();
                 loginSuccess = context.SuccessFlag;
             }
 
@@ -112,8 +112,8 @@ namespace MileRa.ViewModels.EasySetup {
                 needShowLoginDialog = false;
                 progressdlg.Close();
                 context.SuccessFlag = false;
-                LoginViewModel lg = new LoginViewModel(context);
-                lg.Open();
+                LoginViewModel login = new LoginViewModel(context);
+                login.Open();
                 // ログインし直せたら WAN 情報を取得し直す。キャンセルならこのページに留まる。
                 if (context.SuccessFlag) {
                     Do(() => { }, () => OpenRouterInfoProgressDialog());

@@ -196,7 +196,7 @@ namespace MileRa.ViewModels.KidsTimer2
             // Only the name and the recommend's filter and timer values are compared; type, vendor
             // and status are not.
             if (device_edit.name != context.deviceInfo.name) return false;
-            if (!diffRecommend(context.deviceInfo.recommend)) return false;
+            if (!recommendEquals(context.deviceInfo.recommend)) return false;
             return true;
         }
         /// <summary>
@@ -278,7 +278,7 @@ namespace MileRa.ViewModels.KidsTimer2
         /// </summary>
         private void setUserCustom()
         {
-            if (!diffRecommend(recommend_save))
+            if (!recommendEquals(recommend_save))
             {
                 // Any value that differs from the remembered preset marks the settings as
                 // user-customised with id -1. Only the shown label changes; recommend.name keeps
@@ -297,11 +297,11 @@ namespace MileRa.ViewModels.KidsTimer2
         /// </summary>
         /// <param name="d">比べるもの</param>
         /// <returns> true:同じ false:違う</returns>
-        private bool diffRecommend(Apis.ApiValues.Recommend d)
+        private bool recommendEquals(Apis.ApiValues.Recommend d)
         {
-            // Despite the name, this returns true when both are equal. The recommend id and names
-            // are not compared, so an id of -1 alone still counts as equal. A missing recommend
-            // equals only a missing one; otherwise filter and timer must be non-null on both sides.
+            // The recommend id and names are not compared, so an id of -1 alone still counts as
+            // equal. A missing recommend equals only a missing one; otherwise filter and timer must
+            // be non-null on both sides.
             if (device_edit.recommend == null || d == null) return device_edit.recommend == d;
             if (!device_edit.recommend.filter.id.Equals(d.filter.id)) return false;
             if (!device_edit.recommend.filter.enabled.Equals(d.filter.enabled)) return false;
@@ -443,7 +443,7 @@ namespace MileRa.ViewModels.KidsTimer2
         /// </summary>
         private void OpenReccomendDialog()
         {
-            Do(getRecommend,getInfoFinish);
+            Do(getRecommend,getRecommendFinish);
         }
         /// <summary>
         /// おすすめリストを取得
@@ -474,7 +474,7 @@ namespace MileRa.ViewModels.KidsTimer2
                 error = "エラーが発生しました。";
             }
         }
-        private void getInfoFinish()
+        private void getRecommendFinish()
         {
             if (!error.IsNullOrEmpty())
             {
@@ -757,7 +757,7 @@ namespace MileRa.ViewModels.KidsTimer2
             TimerViewModel model = new TimerViewModel(context);
             model.Open();
             // The timer text is refreshed from device_edit, honouring the toggle. The limit takes
-            // part in diffRecommend, so the custom marker is recomputed.
+            // part in recommendEquals, so the custom marker is recomputed.
             setTimer();
             setUserCustom();
         }
@@ -782,7 +782,7 @@ namespace MileRa.ViewModels.KidsTimer2
             ScheduleViewModel model = new ScheduleViewModel(context);
             model.Open();
             // The schedule text is refreshed from device_edit after the dialog, then the custom
-            // marker is recomputed because start and stop take part in diffRecommend.
+            // marker is recomputed because start and stop take part in recommendEquals.
             setSchedule();
             setUserCustom();
         }
@@ -816,7 +816,7 @@ namespace MileRa.ViewModels.KidsTimer2
             model.Open();
             //stateのmodelの方でデータを編集したのでviewModelのコピーデータを編集
             repeat = FormatForDisplay.getDisRepeat(device_edit.recommend.timer.day);
-            // Repeat days take part in diffRecommend, so the custom marker is recomputed.
+            // Repeat days take part in recommendEquals, so the custom marker is recomputed.
             setUserCustom();
         }
 

@@ -117,19 +117,19 @@ namespace MileRa.ViewModels.KidsTimer2
                 allDevices = service.getDeviceList(null);
                 ClassifyDevices();
             }
-            catch (WiFiCannnotUse a)
+            catch (WiFiCannnotUse e)
             {
-                XLog.d("WiFiCannnotUse" + a);
+                XLog.d("WiFiCannnotUse" + e);
                 error = "有効なネットワークがありません。";
             }
-            catch (ApiServerCannotConnected a)
+            catch (ApiServerCannotConnected e)
             {
-                XLog.d("ApiServerCannotConnected" + a);
+                XLog.d("ApiServerCannotConnected" + e);
                 error = "ルーターに接続できません。";
             }
-            catch (Exception a)
+            catch (Exception e)
             {
-                XLog.d("Exception" + a);
+                XLog.d("Exception" + e);
                 error = "エラーが発生しました。";
             }
         }
@@ -253,7 +253,7 @@ namespace MileRa.ViewModels.KidsTimer2
         {
             for (int i = start; i < PAGE_SIZE; i++)
             {
-                displaying_device.Add(null as Device);
+                displaying_device.Add(null);
             }
         }
 
@@ -301,7 +301,7 @@ namespace MileRa.ViewModels.KidsTimer2
 
                 hidden = "Visible";
                 if (a.status == null) return;
-                Wifi = setWiFiImage(a.status.connected);
+                Wifi = getWiFiImage(a.status.connected);
                 Type = a.type != null ? FormatForDisplay.getDeviceTypeForDisplay(a.type) : "";
                 Name = a.name != null ? a.name : "";
                 Time = FormatForDisplay.getRemainingTime(a.status.remaining, pageType);
@@ -319,7 +319,7 @@ namespace MileRa.ViewModels.KidsTimer2
 
         private const string Img_WifiOn = "/MileRa;component/Resources/wifi_on.png";
         private const string Img_WifiOFF = "/MileRa;component/Resources/wifi_off.png";
-        private static string setWiFiImage(bool state)
+        private static string getWiFiImage(bool state)
         {
             return state ? Img_WifiOn : Img_WifiOFF;
         }

@@ -51,19 +51,19 @@ namespace MileRa.ViewModels.KidsTimer2
                 historylist = router.api.getHistory(context.deviceInfo.id);
 
             }
-            catch (WiFiCannnotUse a)
+            catch (WiFiCannnotUse e)
             {
-                XLog.d("WiFiCannnotUse" + a);
+                XLog.d("WiFiCannnotUse" + e);
                 error = "有効なネットワークがありません。";
             }
-            catch (ApiServerCannotConnected a)
+            catch (ApiServerCannotConnected e)
             {
-                XLog.d("ApiServerCannotConnected" + a);
+                XLog.d("ApiServerCannotConnected" + e);
                 error = "ルーターに接続できません。";
             }
-            catch (Exception a)
+            catch (Exception e)
             {
-                XLog.d("Exception" + a);
+                XLog.d("Exception" + e);
                 error = "エラーが発生しました。";
             }
 
@@ -98,11 +98,11 @@ namespace MileRa.ViewModels.KidsTimer2
             // With 25 entries, page goes 1, 2, 3, 1, because 30 < 25 is false.
             page = page * PAGE_SIZE < historylist.Count ? page + 1 : 1;
 
-            List<History> ppp = historylist.Page(page, PAGE_SIZE).ToList();
-            int count = ppp.Count();
+            List<History> pageRows = historylist.Page(page, PAGE_SIZE).ToList();
+            int count = pageRows.Count();
             for (int i = 0; i < count; i++)
             {
-                history[i] = new HistoryValue(ppp[i]);
+                history[i] = new HistoryValue(pageRows[i]);
             }
 
             // This blanks rows left over from a longer previous page.
@@ -120,10 +120,7 @@ namespace MileRa.ViewModels.KidsTimer2
             }
         }
 
-        /// <summary>
-        /// The length must match PAGE_SIZE.
-        /// </summary>
-        HistoryValue[] _history = new HistoryValue[10];
+        HistoryValue[] _history = new HistoryValue[PAGE_SIZE];
         public HistoryValue[] history
         {
             get { return _history; }

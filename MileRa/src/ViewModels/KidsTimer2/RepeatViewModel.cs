@@ -76,9 +76,9 @@ namespace MileRa.ViewModels.KidsTimer2
 				// Refreshes the right button's enabled state on each read. Non-empty errors are
 				// joined with line breaks; with no errors the result is "".
 				RightButtonCommand.RaiseCanExecuteChanged();
-				List<String> mes = _errors.Where(a => !StringUtil.IsEmpty(a.Value)).Select(a => a.Value).ToList<String>();
-				if (!mes.IsEmpty<String>())
-					return String.Join("\r\n", mes);
+				List<String> messages = _errors.Where(a => !StringUtil.IsEmpty(a.Value)).Select(a => a.Value).ToList();
+				if (!messages.IsEmpty())
+					return String.Join("\r\n", messages);
 				return "";
 			}
 		}

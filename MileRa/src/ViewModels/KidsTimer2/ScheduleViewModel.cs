@@ -86,9 +86,9 @@ namespace MileRa.ViewModels.KidsTimer2 {
 		public string InputError {
 			get {
 				RightButtonCommand.RaiseCanExecuteChanged();
-				List<String> mes = _errors.Where(a => !StringUtil.IsEmpty(a.Value)).Select(a => a.Value).ToList<String>();
-				if (!mes.IsEmpty<String>())
-					return String.Join("\r\n", mes);
+				List<String> messages = _errors.Where(a => !StringUtil.IsEmpty(a.Value)).Select(a => a.Value).ToList();
+				if (!messages.IsEmpty())
+					return String.Join("\r\n", messages);
 				return "";
 			}
 		}

@@ -40,10 +40,10 @@ namespace MileRa.ViewModels.KidsTimer2 {
 		}
 		//初期画面設定
 		private void setMainSSID() {
-			MileRa.Apis.ApiValues.SSID mainfo = api.getMainSSIDInfo();
-			if (mainfo == null)	return;
-			this.ssid = mainfo.ssid;
-			this.pass = mainfo.pass;
+			MileRa.Apis.ApiValues.SSID mainSsid = api.getMainSSIDInfo();
+			if (mainSsid == null)	return;
+			this.ssid = mainSsid.ssid;
+			this.pass = mainSsid.pass;
 		}
 
 		//デバイスリストを取得し、追加の完了を判定する
@@ -61,14 +61,14 @@ namespace MileRa.ViewModels.KidsTimer2 {
 		}
 		private void getInfoFinish() {
 			// A failed read counts as no change.
-			int i = allDevices == null ? currentDevNum : allDevices.Count;
+			int deviceCount = allDevices == null ? currentDevNum : allDevices.Count;
 			// Polling goes on only while Setup is the current page and the count equals the
 			// baseline. Any change in count, up or down, stops the timer and moves on. Leaving the
 			// page with the count unchanged ends polling without moving on.
-			if (currentDevNum == -1 || i == currentDevNum) {
+			if (currentDevNum == -1 || deviceCount == currentDevNum) {
 				//デバイス追加前
 				if (context.current == PageType.KidsTimer2_Setup) {
-					currentDevNum  = i;
+					currentDevNum  = deviceCount;
 					// Registers the poll again for the next round.
 					setTimer();
 					return;

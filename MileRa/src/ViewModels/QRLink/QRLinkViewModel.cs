@@ -194,21 +194,21 @@ namespace MileRa.ViewModels.QRLink
                 throw new Exception("予期せぬエラー。");
             }
 
-            string progressSSID = getSSIDTextFormatForQRLink("1:", ssid1st);
+            string ssid1stText = getSSIDTextFormatForQRLink("1:", ssid1st);
            
             if (ssid2nd == null)
             {
-                return "V:2 T:1" + progressSSID;
+                return "V:2 T:1" + ssid1stText;
             }
 
-            string progressSSID2nd = getSSIDTextFormatForQRLink("2:",ssid2nd);
+            string ssid2ndText = getSSIDTextFormatForQRLink("2:",ssid2nd);
 
-            if (progressSSID2nd == null)
+            if (ssid2ndText == null)
             {
                 return null;
             }
   
-            return "V:2 T:2" + progressSSID + progressSSID2nd;
+            return "V:2 T:2" + ssid1stText + ssid2ndText;
         }
 
         #region QRコードの文字列作成

@@ -129,7 +129,7 @@ namespace MileRa.ViewModels.Setup
           
         /// <summary>
         /// REPEATER and CONVERTER modes have no access-point section. SSID1 and SSID2 are the 2.4 GHz
-        /// free and custom networks; SSID3 and SSID4 are the 5 GHz ones.
+        /// main and guest networks; SSID3 and SSID4 are the 5 GHz ones.
         /// </summary>
         private void SetAccessPoint()
         {
@@ -138,23 +138,23 @@ namespace MileRa.ViewModels.Setup
 
             if (temp.ap == null) return;
 
-            SSID s1 = Find(SSIDCategory.MAIN, Band.Frequency_2G);
-            SSID s2 = Find(SSIDCategory.MAIN, Band.Frequency_5G);
-            SSID c1 = Find(SSIDCategory.GUEST, Band.Frequency_2G);
-            SSID c2 = Find(SSIDCategory.GUEST, Band.Frequency_5G);
+            SSID main2g = Find(SSIDCategory.MAIN, Band.Frequency_2G);
+            SSID main5g = Find(SSIDCategory.MAIN, Band.Frequency_5G);
+            SSID guest2g = Find(SSIDCategory.GUEST, Band.Frequency_2G);
+            SSID guest5g = Find(SSIDCategory.GUEST, Band.Frequency_5G);
 
             // SSIDValue reads fields of its argument, so both 2.4 GHz entries must exist in
             // temp.ap.ssids.
-            SSID1 = new SSIDValue(s1);
-            SSID2 = new SSIDValue(c1);
+            SSID1 = new SSIDValue(main2g);
+            SSID2 = new SSIDValue(guest2g);
             // Without 5 GHz, SSID3 and SSID4 stay null and the 5 GHz rows are hidden.
             if (!temp.ap.available5g)
             {
                 has5g = "Hidden";
                 return;
             }
-            SSID3 = new SSIDValue(s2);
-            SSID4 = new SSIDValue(c2);
+            SSID3 = new SSIDValue(main5g);
+            SSID4 = new SSIDValue(guest5g);
         }
 
         private void SetLicense()

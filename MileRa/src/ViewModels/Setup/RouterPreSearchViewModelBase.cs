@@ -45,7 +45,7 @@ namespace MileRa.ViewModels.Setup
             }
 
             Apis.ApiValues.SSID ssid;
-            List<Apis.ApiValues.Router> rts;
+            List<Apis.ApiValues.Router> routers;
 
             try
             {
@@ -74,8 +74,8 @@ namespace MileRa.ViewModels.Setup
                     throw new Exception("3 min. elapsed");
                 }
 
-                rts = wifi.searchRouter();
-                foreach (Apis.ApiValues.Router r in rts)
+                routers = wifi.searchRouter();
+                foreach (Apis.ApiValues.Router r in routers)
                 {
                     // The first router with wpsstatus set is taken. If none has it, polling
                     // continues.

@@ -282,15 +282,15 @@ namespace MileRa.ViewModels.Setup
         /// </summary>
         private SSID Find(SSIDCategory a, Band b)
         {
-            SSID i = Find(temp.ap, a, b);
+            SSID pending = Find(temp.ap, a, b);
 
-            if (i == null) return null;
+            if (pending == null) return null;
             
-            SSID j = Find(router.detail.ap, a, b);
+            SSID current = Find(router.detail.ap, a, b);
             
-            if (i.Equals(j)) return null;
+            if (pending.Equals(current)) return null;
             
-            return i;
+            return pending;
         }
 
         private SSID Find(AccessPoint ap, SSIDCategory a, Band b)

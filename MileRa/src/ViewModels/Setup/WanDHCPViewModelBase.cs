@@ -64,15 +64,15 @@ namespace MileRa.ViewModels.Setup
         
         private void setMsg()
         {
-            String type = "";
+            String lineTypeNote = "";
             // The prefix is added only when the router already reports DHCP, giving
             // "お使いの回線はDHCP回線です。\n" followed by the instruction.
             if (router.detail.type == WanType.DHCP)
             {
-                type = "お使いの回線はDHCP回線です。\n";
+                lineTypeNote = "お使いの回線はDHCP回線です。\n";
             }
 
-            Msg = String.Format("{0}IPアドレス情報を確認し、『次へ』をクリックしてください。", type);
+            Msg = String.Format("{0}IPアドレス情報を確認し、『次へ』をクリックしてください。", lineTypeNote);
         }
         
 

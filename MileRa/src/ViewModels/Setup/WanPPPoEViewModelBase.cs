@@ -55,13 +55,13 @@ namespace MileRa.ViewModels.Setup
 
         private void setMsg( )
         {
-            String type = "";
+            String lineTypeNote = "";
             if (context.session.router.detail.type == WanType.PPPOE)
             {
-                type = "お使いの回線はPPPoE回線です。\n";
+                lineTypeNote = "お使いの回線はPPPoE回線です。\n";
             }
 
-            Msg = String.Format("{0}ご契約のプロバイダ様から提供されている，\n認証ID(ユーザー名)・認証パスワード(パスワード)を入力し、『次へ』をクリックしてください。\nユーザー名は\"@\"以降も必ず入力する必要があります。\nPPPoEのユーザー名及びパスワードは、半角「0～9、a～z、A～Z、_、-、@、:、;、*、#、%、/、.、\" \"、+、!、=」以外は入力できません。", type);
+            Msg = String.Format("{0}ご契約のプロバイダ様から提供されている，\n認証ID(ユーザー名)・認証パスワード(パスワード)を入力し、『次へ』をクリックしてください。\nユーザー名は\"@\"以降も必ず入力する必要があります。\nPPPoEのユーザー名及びパスワードは、半角「0～9、a～z、A～Z、_、-、@、:、;、*、#、%、/、.、\" \"、+、!、=」以外は入力できません。", lineTypeNote);
         }
 
         private String _User;
@@ -104,13 +104,13 @@ namespace MileRa.ViewModels.Setup
         }
 
 
-        private void SavePPPoE(RouterDetail router)
+        private void SavePPPoE(RouterDetail temp)
         {
-            router.mode = Mode.ROUTER;
-            router.type = WanType.PPPOE;
+            temp.mode = Mode.ROUTER;
+            temp.type = WanType.PPPOE;
             // A new PPPoE object on every save. The upload step sends it only when it is not Equal
             // to the router's credentials.
-            router.pppoe = new PPPoE
+            temp.pppoe = new PPPoE
             {
                 user = User,
                 pass = Password

@@ -58,35 +58,35 @@ namespace MileRa.ViewModels.Top
                 {
                     if (line.StartsWith(ApiValues.DiagLableMessage))
                     {
-                        String value = ApiValues.DiagLableMessage;
+                        String label = ApiValues.DiagLableMessage;
                         // A line holding only its label leaves the field as it was.
-                        if (line.Length > value.Length)
+                        if (line.Length > label.Length)
                         {
-                            this.errMsg = line.Substring(value.Length);
+                            this.errMsg = line.Substring(label.Length);
                         }
                     }
                     else if (line.StartsWith(ApiValues.DiagLableCode))
                     {
-                        String value = ApiValues.DiagLableCode;
-                        if (line.Length > value.Length)
+                        String label = ApiValues.DiagLableCode;
+                        if (line.Length > label.Length)
                         {
-                            this.errCode = line.Substring(value.Length);
+                            this.errCode = line.Substring(label.Length);
                         }
                     }
                     else if (line.StartsWith(ApiValues.DiagLableDate))
                     {
-                        String value = ApiValues.DiagLableDate;
-                        if (line.Length > value.Length)
+                        String label = ApiValues.DiagLableDate;
+                        if (line.Length > label.Length)
                         {
-                            this.errDate = line.Substring(value.Length);
+                            this.errDate = line.Substring(label.Length);
                         }
                     }
                     else if (line.StartsWith(ApiValues.DiagLableMac))
                     {
-                        String value = ApiValues.DiagLableMac;
-                        if (line.Length > value.Length)
+                        String label = ApiValues.DiagLableMac;
+                        if (line.Length > label.Length)
                         {
-                            this.mac = line.Substring(value.Length);
+                            this.mac = line.Substring(label.Length);
                         }
                     }
                 }

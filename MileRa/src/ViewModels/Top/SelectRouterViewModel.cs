@@ -60,14 +60,14 @@ namespace MileRa.ViewModels.Top
             XLog.d("SearchRouter");
             try
             {
-                List<Router> r = context.wifi.searchRouter();
-                foreach (Router rt in r)
+                List<Router> found = context.wifi.searchRouter();
+                foreach (Router router in found)
                 {
                     // Routers already listed, and routers whose wpsstatus is true, are skipped.
                     // List.Contains compares with Router's Equals.
-                    if (!routers.Contains(rt) && !(rt.wpsstatus))
+                    if (!routers.Contains(router) && !(router.wpsstatus))
                     {
-                        routers.Add(rt);
+                        routers.Add(router);
                     }
                 }
             }
@@ -86,11 +86,11 @@ namespace MileRa.ViewModels.Top
             // some routers were collected.
             if (!StringUtil.IsEmpty(error))
             {
-                PopupViewModel dlg = new PopupViewModel(this.context, PopupViewModel.Level.ERROR, Message.ERROR_NETWORK);
-                dlg.Open();
+                PopupViewModel popup = new PopupViewModel(this.context, PopupViewModel.Level.ERROR, Message.ERROR_NETWORK);
+                popup.Open();
                 context.next(PageType.Splash);
             }
-            else if (routers.IsEmpty<Router>())
+            else if (routers.IsEmpty())
             {
                 Next();//なかったら次ページへ
             }
@@ -102,7 +102,7 @@ namespace MileRa.ViewModels.Top
 
         private void setRouter()
         {
-            if (routers.IsEmpty<Router>())
+            if (routers.IsEmpty())
             {
                 displaying_router = new List<Router>();
                 paddingRouter();
@@ -113,7 +113,7 @@ namespace MileRa.ViewModels.Top
                 // With 12 routers the sequence is 1, 2, 3, then 3*5=15 is not below 12, so it goes
                 // back to 1.
                 page = (page * PAGE_SIZE < routers.Count) ? page + 1 : 1;
-                displaying_router = routers.Page<Router>(page, PAGE_SIZE).ToList();
+                displaying_router = routers.Page(page, PAGE_SIZE).ToList();
                 paddingRouter();
                 for (int idx = 1; idx <= PAGE_SIZE; idx++)
                 {

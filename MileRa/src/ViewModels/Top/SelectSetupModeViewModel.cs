@@ -69,12 +69,12 @@ namespace MileRa.ViewModels.Top
             }
         }
 
-        public override void RouterFound(Router a)
+        public override void RouterFound(Router router)
         {
-            if (a != null)
+            if (router != null)
             {
                 TimerStop();
-                context.session.router = a;
+                context.session.router = router;
             }
         }
 

@@ -211,9 +211,9 @@ namespace MileRa.ViewModels.Validation
         /// The second argument is an encryption name, converted with EncryptionTypeHelper.parse
         /// before checking.
         /// </summary>
-        public static string GetPasswdErrMsg(string value, string pass)
+        public static string GetPasswdErrMsg(string value, string encryptionName)
         {
-            EncryptionType enc = EncryptionTypeHelper.parse(pass);
+            EncryptionType enc = EncryptionTypeHelper.parse(encryptionName);
             return PassErrMsg(checkPass(value, enc), enc);
         }
 
